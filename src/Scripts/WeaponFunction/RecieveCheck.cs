@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RecieveCheck : MonoBehaviour
+{
+	public bool status = true;
+}
