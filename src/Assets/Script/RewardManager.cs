@@ -586,7 +586,7 @@ public class RewardManager : MonoBehaviour
     void SetConnectData(int n)
     {
         MD5 md5 = new MD5CryptoServiceProvider();
-        byte[] sKey = md5.ComputeHash(Encoding.UTF8.GetBytes("YOUR_PREFS_PASSPHRASE"));
+        byte[] sKey = md5.ComputeHash(Encoding.UTF8.GetBytes("PREFS_SECRET_KEY_PLACEHOLDER"));
     
         switch(n)
         {
@@ -609,7 +609,7 @@ public class RewardManager : MonoBehaviour
     void GetOldTime()
     {
         MD5 md5 = new MD5CryptoServiceProvider();
-        byte[] sKey = md5.ComputeHash(Encoding.UTF8.GetBytes("YOUR_PREFS_PASSPHRASE"));
+        byte[] sKey = md5.ComputeHash(Encoding.UTF8.GetBytes("PREFS_SECRET_KEY_PLACEHOLDER"));
 
         long temp = System.Convert.ToInt64(SecurityPlayerPrefs.GetString("connectTime", sKey));
         oldDate = DateTime.FromBinary(temp);
@@ -814,7 +814,7 @@ public class RewardManager : MonoBehaviour
     string GetData(string index)
     {
         MD5 md5 = new MD5CryptoServiceProvider();
-        byte[] sKey = md5.ComputeHash(Encoding.UTF8.GetBytes("YOUR_PREFS_PASSPHRASE"));
+        byte[] sKey = md5.ComputeHash(Encoding.UTF8.GetBytes("PREFS_SECRET_KEY_PLACEHOLDER"));
     
         string _data = SecurityPlayerPrefs.GetString(index, sKey);
         return _data;
@@ -823,7 +823,7 @@ public class RewardManager : MonoBehaviour
     void SetData(string index, string value)
     {
         MD5 md5 = new MD5CryptoServiceProvider();
-        byte[] sKey = md5.ComputeHash(Encoding.UTF8.GetBytes("YOUR_PREFS_PASSPHRASE"));
+        byte[] sKey = md5.ComputeHash(Encoding.UTF8.GetBytes("PREFS_SECRET_KEY_PLACEHOLDER"));
     
         SecurityPlayerPrefs.SetString(index, value, sKey);
     }

@@ -240,7 +240,7 @@ public class PurchaseManager : MonoBehaviour {
 			//encrypt code
 			MD5 md5 = new MD5CryptoServiceProvider();
 			byte[] byteHashVal;
-			byteHashVal = md5.ComputeHash(Encoding.UTF8.GetBytes("ENCRYPTION_KEY_PLACEHOLDER"));
+			byteHashVal = md5.ComputeHash(Encoding.UTF8.GetBytes("PREFS_SECRET_KEY_PLACEHOLDER"));
 
 			//succeess purchase, and then save data
 			switch(_id){
@@ -299,7 +299,7 @@ public class PurchaseManager : MonoBehaviour {
 		//encrypt code
 		MD5 md5 = new MD5CryptoServiceProvider();
 		byte[] byteHashVal;
-		byteHashVal = md5.ComputeHash(Encoding.UTF8.GetBytes("ENCRYPTION_KEY_PLACEHOLDER"));
+		byteHashVal = md5.ComputeHash(Encoding.UTF8.GetBytes("PREFS_SECRET_KEY_PLACEHOLDER"));
 
 		switch(type){
 			case "cash":

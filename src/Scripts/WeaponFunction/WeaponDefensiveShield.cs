@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class WeaponDefensiveShield : MonoBehaviour
+{
+	public int hp = 3;
+	public bool invincible;
+
+	void ApplyDamage (int n)
+	{
+		if(invincible){
+			return;
+		}
+		hp--;
+		if(hp > 0){
+			SoundManager.instanceSoundManager.hitShield.Play();
+		}else{
+			SoundManager.instanceSoundManager.destoryShield.Play();
+			Destroy(gameObject);
+		}
+	}
+}

@@ -1,0 +1,28 @@
+// Helpers for the tests: the game is run through the example host, as a player runs it.
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play
+{
+	public static byte[] Secret = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("PREFS_SECRET_KEY_PLACEHOLDER"));
+
+	public static string Secure (string key) { return SecurityPlayerPrefs.GetString(key, Secret); }
+
+	public static string Text (string path)
+	{
+		string[] parts = path.Split('/');
+		Transform t = GameObject.Find(parts[0]).transform;
+		if (parts.Length > 1) t = t.Find(string.Join("/", parts.Skip(1)));
+		return t.GetComponent<UILabel>().text;
+	}
+
+	public static string[] Errors ()
+	{
+		return Debug.logs.Where(l => l.type != LogType.Log).Select(l => l.message).ToArray();
+	}
+}
