@@ -10,6 +10,7 @@ using UnityEngine;
 
 public static class Game
 {
+	static Dictionary<FieldInfo, object> initialData;
 	public static readonly string[] SceneNames = { "2_Lobby", "3_inGame", "Map", "Tutorial", "TutorialFirst", "StageTool" };
 
 	// A new run of the program: empty engine, fresh ProjectData, the given seed, the first scene loaded and settled.
@@ -18,7 +19,8 @@ public static class Game
 		Host.Reset();
 		Screen.width = width;
 		Screen.height = height;
-		typeof(ProjectData).TypeInitializer.Invoke(null, null);
+		if (initialData == null) initialData = typeof(ProjectData).GetFields(BindingFlags.Public | BindingFlags.Static).ToDictionary(f => f, f => f.GetValue(null));
+		foreach (var field in initialData) field.Key.SetValue(null, field.Value);
 		UnityEngine.Random.InitState(seed);
 		Scenes.Register();
 		Host.LoadScene(scene);

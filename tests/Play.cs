@@ -11,6 +11,22 @@ static class Play
 {
 	public static byte[] Secret = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("PREFS_SECRET_KEY_PLACEHOLDER"));
 
+	public static void Do (params string[] commands)
+	{
+		foreach (string c in commands) Game.Run(c);
+	}
+
+	public static bool Active (string name) { return GameObject.Find(name) != null; }
+
+	public static GameObject Fighter () { return GameObject.FindGameObjectsWithTag("Player").First(p => p.GetComponent<FighterMain>() != null); }
+
+	// Fills the bomb gauge and fires the bomb, as the bomb item and button do.
+	public static void Bomb ()
+	{
+		GameObject.Find("PlayerController").SendMessage("GetItem", 7);
+		Do("call PlayerController UseBomb");
+	}
+
 	public static string Secure (string key) { return SecurityPlayerPrefs.GetString(key, Secret); }
 
 	public static string Text (string path)

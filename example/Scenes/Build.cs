@@ -6,6 +6,8 @@ public static partial class Scenes
 	public static void Register ()
 	{
 		Host.RegisterScene("2_Lobby", Lobby);
+		Host.RegisterScene("3_inGame", InGame);
+		Layers();
 	}
 
 	static GameObject Obj (string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)

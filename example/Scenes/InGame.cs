@@ -1,0 +1,283 @@
+// The 3_inGame scene: what its scripts look up.
+using System.Linq;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	const int PlayerLayer = 8, EnemyLayer = 9, PlayerBulletLayer = 10, EnemyBulletLayer = 11, ItemLayer = 12, EdgeLayer = 13;
+
+	// The project's layer collision matrix: player bullets miss the player, enemy bullets miss the enemies.
+	static void Layers ()
+	{
+		int[,] ignored = {
+			{ PlayerBulletLayer, PlayerLayer }, { PlayerBulletLayer, PlayerBulletLayer }, { PlayerBulletLayer, ItemLayer }, { PlayerBulletLayer, EdgeLayer },
+			{ EnemyBulletLayer, EnemyLayer }, { EnemyBulletLayer, EnemyBulletLayer }, { EnemyBulletLayer, ItemLayer },
+			{ EnemyLayer, EnemyLayer }, { EnemyLayer, ItemLayer }, { ItemLayer, ItemLayer },
+			{ PlayerLayer, PlayerLayer }, { PlayerLayer, EdgeLayer }, { EdgeLayer, EdgeLayer } };
+		for (int i = 0; i < ignored.GetLength(0); i++) Physics.IgnoreLayerCollision(ignored[i, 0], ignored[i, 1]);
+	}
+
+	static GameObject Body (string name, string tag, int layer, float radius)
+	{
+		GameObject g = Host.Prefab(name);
+		g.tag = tag;
+		g.layer = layer;
+		g.AddComponent<SphereCollider>().radius = radius;
+		return g;
+	}
+
+	static GameObject Enemy (string name, int hp, int point)
+	{
+		GameObject g = Body(name, "Enemy", EnemyLayer, 1.5f);
+		EnemyBase b = g.AddComponent<EnemyBase>();
+		b.hp = hp;
+		b.getPoint = point;
+		b.explosion = Host.Prefab("explosion");
+		return g;
+	}
+
+	static GameObject Creator (string name, params (GameObject enemy, float interval)[] enemies)
+	{
+		GameObject g = Host.Prefab(name);
+		g.AddComponent<EnemyCreator>().enemyStatus = enemies.Select(e => new enemyInfo { enemyObject = e.enemy, interval = e.interval }).ToArray();
+		return g;
+	}
+
+	static GameObject ItemPrefab (string name, int type, float speed = 6)
+	{
+		GameObject g = Body(name, "Item", ItemLayer, 2f);
+		Item item = g.AddComponent<Item>();
+		item.itemType = type;
+		item.speed = speed;
+		item.effect = Host.Prefab("effectGetItem");
+		return g;
+	}
+
+	static GameObject Bullet (string name, int power, int layer = PlayerBulletLayer)
+	{
+		GameObject g = Body(name, "Untagged", layer, 0.6f);
+		BulletObjectFull b = g.AddComponent<BulletObjectFull>();
+		b.power = power;
+		b.powerIncrement = power / 2;
+		b.damage = power;
+		b.speed = 2f;
+		b.offTime = 0.8f;
+		b.bulletSize = new[] { 1f, 1.2f, 1.4f };
+		b.bulletMesh = new[] { new Mesh { name = "bullet1" }, new Mesh { name = "bullet2" }, new Mesh { name = "bullet3" } };
+		b.bulletColorByLevel = new[] { Color.white, Color.grey, Color.red, Color.black, Color.white };
+		b.bulletMaterial = new Material { name = name + "Material" };
+		GameObject mesh = Obj("mesh", g);
+		mesh.AddComponent<MeshFilter>();
+		mesh.AddComponent<MeshRenderer>();
+		b.bulletObject = mesh.transform;
+		b.explosion = Host.Prefab("hitEffect");
+		return g;
+	}
+
+	static GameObject Fighter (string name, GameObject parent = null)
+	{
+		GameObject g = Body(name, "Player", PlayerLayer, 1.5f);
+		FighterMain f = g.AddComponent<FighterMain>();
+		f.damageEffect = Host.Prefab("damageEffect");
+		f.damageGlow = Hidden("damageGlow", g);
+		Fighter anim = g.AddComponent<Fighter>();
+		anim.modelObject = Obj("model", g);
+		anim.modelObject.AddComponent<Animation>().AddClip("Take 001", 1f);
+		return g;
+	}
+
+	static wingman Config (GameObject obj, GameObject bullet, float interval, int amount, int sound)
+	{
+		return new wingman { wingmanObject = obj, bulletObject = bullet, intervalBullet = interval, amountBullet = amount, soundNo = sound };
+	}
+
+	static void InGame ()
+	{
+		SoundManagerObject();
+		AdMobObject();
+		GameObject root = Obj("UI Root");
+		GameObject transition = TransitionObject(root);
+
+		GameObject cam = Obj("MainCamera", null, 0, 100, 25);
+		cam.tag = "MainCamera";
+		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
+		cam.AddComponent<Camera>();
+		cam.AddComponent<UnityStandardAssets.ImageEffects.Bloom>();
+
+		Edges();
+		GameObject enemyManager = EnemyManagerObject();
+		ItemManagerObject();
+		GameObject player = PlayerControllerObject(root);
+		GameManagerObject(root, cam, transition, enemyManager, player);
+	}
+
+	static void Edges ()
+	{
+		GameObject edges = Obj("Edge");
+		foreach (var e in new[] { (0f, -30f, 140f, 10f), (0f, 135f, 140f, 10f), (-50f, 50f, 10f, 200f), (50f, 50f, 10f, 200f) }) {
+			GameObject g = Obj("edge", edges, e.Item1, 0, e.Item2);
+			g.layer = EdgeLayer;
+			g.AddComponent<BoxCollider>().size = new Vector3(e.Item3, 20, e.Item4);
+			g.AddComponent<DestoryCollObject>();
+		}
+	}
+
+	static GameObject EnemyManagerObject ()
+	{
+		GameObject g = Obj("EnemyManager");
+		g.transform.rotation = Quaternion.Euler(0, 180, 0);
+		EnemyManager m = g.AddComponent<EnemyManager>();
+		GameObject tracker = Enemy("enemyTracker", 100, 10);
+		tracker.AddComponent<EnemyTracker>().speed = 12;
+		GameObject small = Enemy("enemySmall", 100, 10);
+		small.AddComponent<EnemySmall>().speed = 8;
+		GameObject straight = Enemy("enemyStraight", 100, 10);
+		straight.AddComponent<EnemyStraight>().speed = 10;
+		GameObject group = Host.Prefab("enemyStraightGroup");
+		EnemyStraightGroup sg = group.AddComponent<EnemyStraightGroup>();
+		sg.enemy = straight;
+		sg.amoutEnemy = 5;
+		sg.distanceX = 4;
+		sg.distanceZ = 2;
+		m.eCreatorTracker = Creator("eCreatorTracker", (tracker, 0.4f), (small, 0.3f));
+		m.eCreatorFighter = Creator("eCreatorFighter", (straight, 0.3f), (group, 1f));
+		m.eCreatorItem = Creator("eCreatorItem", (GemEnemy(), 1f), (ItemPrefab("itemFighterStone", 9), 1f), (ItemPrefab("itemWingmanStone", 10), 1f), (ItemPrefab("itemCashMob", 11, 12), 1f));
+		return g;
+	}
+
+	static GameObject GemEnemy ()
+	{
+		GameObject g = Enemy("enemyGem", 300, 20);
+		EnemyGem e = g.AddComponent<EnemyGem>();
+		e.amountGem = 5;
+		for (int i = 1; i <= 4; i++) Hidden("meteor" + i, g);
+		GameObject gem = Body("itemGem", "Item", ItemLayer, 1.5f);
+		gem.AddComponent<ItemGem>().effect = Host.Prefab("effectGetGem");
+		Obj("mesh", gem);
+		e.gem = gem;
+		return g;
+	}
+
+	static void ItemManagerObject ()
+	{
+		ItemManager m = Obj("ItemManager").AddComponent<ItemManager>();
+		m.itemWeapon = ItemPrefab("itemWeapon", 1);
+		m.itemShield = ItemPrefab("itemShield", 2);
+		m.itemWingman = ItemPrefab("itemWingman", 3);
+		m.itemLife = ItemPrefab("itemLife", 4);
+		m.itemInvincible = ItemPrefab("itemInvincible", 6);
+		m.itemChargeBomb = ItemPrefab("itemChargeBomb", 7);
+		m.itemStopEnemy = ItemPrefab("itemStopEnemy", 8);
+	}
+
+	static GameObject PlayerControllerObject (GameObject root)
+	{
+		GameObject g = Obj("PlayerController");
+		PlayerController p = g.AddComponent<PlayerController>();
+		p.fighter = new wingman[4];
+		for (int i = 0; i < 4; i++) p.fighter[i] = Config(Fighter("fighter" + (i + 1)), Bullet("bulletFighter" + (i + 1), 100 + i * 20), 0.1f, 10, i);
+		GameObject wingmanObject = Body("wingman", "Player", PlayerLayer, 1f);
+		wingmanObject.AddComponent<Wingman>();
+		p.wingmanType = Enumerable.Range(0, 4).Select(i => Config(wingmanObject, Bullet("bulletWingman", 50), 0.3f, 4, 0)).ToArray();
+		p.wingmanPosition = new[] { new Vector3(-5, 0, -2), new Vector3(5, 0, -2), new Vector3(-9, 0, -4), new Vector3(9, 0, -4) };
+		GameObject shield = Body("shield", "Player", PlayerLayer, 3f);
+		shield.AddComponent<WeaponDefensiveShield>();
+		p.shieldObject = shield;
+		GameObject bomb = Body("weaponBomb", "Untagged", PlayerBulletLayer, 60f);
+		bomb.AddComponent<WeaponBomb>();
+		p.bombObject = bomb;
+		p.sliderBomb = Slider(root, "SliderBomb");
+		p.buttonBomb = Button(root, "ButtonBomb");
+		p.explosionFighter = Host.Prefab("explosionFighter");
+		return g;
+	}
+
+	static void GameManagerObject (GameObject root, GameObject cam, GameObject transition, GameObject enemyManager, GameObject player)
+	{
+		GameObject g = Obj("GameManager");
+		g.tag = "GameController";
+		GameManager m = g.AddComponent<GameManager>();
+		m.bossMaterial = new Material { name = "boss" };
+		m.bossColorWithBloom = Color.white;
+		m.bossColorNotBloom = Color.grey;
+		m.lightObject = Host.Prefab("light");
+		m.playerControl = player;
+		m.enemyManager = enemyManager;
+		m.cameraMain = cam;
+		m.transitionManager = transition;
+		m.lbStageName = Label(root, "lbStageName").gameObject;
+		m.scoreLabel = Label(root, "scoreLabel");
+
+		m.popupGameClear = Obj("PopupGameClear", root);
+		Button(m.popupGameClear, "ButtonHome");
+		Button(m.popupGameClear, "ButtonRewardAd");
+		foreach (string n in new[] { "Label_GetGem", "Label_DestroyEnemy", "Label_AddScore", "Label_Score" }) Label(m.popupGameClear, n);
+		Hidden("effectDoubleGem", m.popupGameClear);
+		Hidden("rewardDestroyAll", m.popupGameClear);
+		m.rank1 = Hidden("rank1", m.popupGameClear);
+		m.rank2 = Hidden("rank2", m.popupGameClear);
+		m.rank3 = Hidden("rank3", m.popupGameClear);
+		m.effectNewRecord = Obj("effectNewRecord", m.popupGameClear);
+
+		m.popupGameClearInfinityAndBonus = Obj("PopupGameClearInfinityAndBonus", root);
+		Label(m.popupGameClearInfinityAndBonus, "Label_GetGem");
+		Label(m.popupGameClearInfinityAndBonus, "Label_Score");
+		Button(m.popupGameClearInfinityAndBonus, "Button_Home");
+		GameObject infinity = Obj("InfinityMode", m.popupGameClearInfinityAndBonus);
+		Label(infinity, "Label_GetFighterStone");
+		Label(infinity, "Label_GetWingmanStone");
+		m.lbPlaytime = Label(infinity, "lbPlaytime");
+		m.lbBeforeScoreInfinity = Label(infinity, "lbBeforeScoreInfinity");
+		m.lbAmountLestFighter = Label(infinity, "lbAmountLestFighter");
+
+		m.popupIntro = Hidden("PopupIntro", root);
+		m.lbIntroTitle = Label(m.popupIntro, "lbIntroTitle");
+		m.popupAppearBoss = Obj("PopupAppearBoss", root);
+		m.popupGameOver = Obj("PopupGameOver", root);
+		Button(m.popupGameOver, "ButtonRestart", -150, -200);
+		Button(m.popupGameOver, "ButtonHome", 150, -200);
+		m.popupPause = Popup("PopupPause", root);
+		m.amountPauseTip = 2;
+		Label(m.popupPause, "displayTip0", "Drag anywhere to move the fighter.").gameObject.SetActive(false);
+		Label(m.popupPause, "displayTip1", "Fill the gauge, then use the bomb.").gameObject.SetActive(false);
+		m.popupHelp = Obj("PopupHelp", root);
+		Label(m.popupHelp, "LabelHelp", "Drag to fly. Catch items. Destroy 70% for a star.");
+		m.popupCollider = Obj("PopupCollider", root);
+		m.popupNetworkkNotReachable = Popup("PopupNetworkNotReachable", root);
+		m.popupNetworkkNotReachable.SetActive(false);
+
+		m.objectNormalGame = Hidden("ObjectNormalGame");
+		m.backgroundPanel = Obj("BackgroundPanel", m.objectNormalGame);
+		m.backgroundPanel.AddComponent<MeshRenderer>();
+		m.objectBonusGame = Hidden("ObjectBonusGame");
+		m.backgroundWarpPanel = Obj("BackgroundWarpPanel", m.objectBonusGame);
+		m.backgroundWarpPanel.AddComponent<MeshRenderer>();
+		m.backgroundImage = Enumerable.Range(1, 3).Select(i => new Texture { name = "background" + i }).ToArray();
+
+		m.sliderProgress = Slider(root, "SliderProgress");
+		m.effectGameOver = Obj("EffectGameOver", root);
+		m.labelLog = Label(root, "LabelLog");
+		m.uiSliderDestroyEnemy = Slider(root, "SliderDestroyEnemy");
+		m.uiLabelDestroyEnemy = Label(root, "LabelDestroyEnemy");
+		m.statusStar = Obj("StatusStar", root);
+		Hidden("effect", m.statusStar);
+		m.statusGift = Obj("StatusGift", root);
+		m.statusGift.AddComponent<UITexture>();
+		Tween<TweenPosition>(m.statusGift, 0.5f, "DisplayGetRewardGift").eventReceiver = g;
+		Hidden("effect", m.statusGift);
+		m.inforRuleOfStar = Hidden("InforRuleOfStar", root);
+		Children(m.inforRuleOfStar, false, "checkA", "checkB", "checkC");
+		m.effectGameClear = Enumerable.Range(0, 3).Select(i => Host.Prefab("effectGameClear")).ToArray();
+		m.effGlowGameClear = Enumerable.Range(0, 3).Select(i => Host.Prefab("effGlowGameClear")).ToArray();
+
+		m.popupSelectFighter = Popup("PopupSelectFighter", root);
+		GameObject grid = Obj("Grid", m.popupSelectFighter);
+		m.inventoryFighter = Obj("InventoryFighter", grid);
+		m.inventoryFighter.AddComponent<ButtonSelectWeapon>();
+		m.inventoryFighter.AddComponent<UIButton>();
+		Sprite(m.inventoryFighter, "icon");
+		Label(m.inventoryFighter, "labelStatus");
+		Hidden("DestoriedMark", m.inventoryFighter);
+		m.inventorySelectionFighter = Obj("InventorySelectionFighter", grid);
+	}
+}
