@@ -127,21 +127,152 @@ public static partial class Scenes
 		GameObject g = Obj("EnemyManager");
 		g.transform.rotation = Quaternion.Euler(0, 180, 0);
 		EnemyManager m = g.AddComponent<EnemyManager>();
+		GameObject bullet = EnemyBullet();
+
 		GameObject tracker = Enemy("enemyTracker", 100, 10);
 		tracker.AddComponent<EnemyTracker>().speed = 12;
 		GameObject small = Enemy("enemySmall", 100, 10);
 		small.AddComponent<EnemySmall>().speed = 8;
+		m.eCreatorTracker = Creator("eCreatorTracker", (tracker, 0.4f), (small, 0.3f));
+
 		GameObject straight = Enemy("enemyStraight", 100, 10);
 		straight.AddComponent<EnemyStraight>().speed = 10;
-		GameObject group = Host.Prefab("enemyStraightGroup");
-		EnemyStraightGroup sg = group.AddComponent<EnemyStraightGroup>();
-		sg.enemy = straight;
-		sg.amoutEnemy = 5;
-		sg.distanceX = 4;
-		sg.distanceZ = 2;
-		m.eCreatorTracker = Creator("eCreatorTracker", (tracker, 0.4f), (small, 0.3f));
-		m.eCreatorFighter = Creator("eCreatorFighter", (straight, 0.3f), (group, 1f));
+		EnemyStraightGroup group = Host.Prefab("enemyStraightGroup").AddComponent<EnemyStraightGroup>();
+		group.enemy = straight;
+		group.amoutEnemy = 5;
+		group.distanceX = 4;
+		group.distanceZ = 2;
+		GameObject zigzag = Enemy("enemyZigzag", 150, 15);
+		EnemyZigzag z = zigzag.AddComponent<EnemyZigzag>();
+		z.speed = 8;
+		z.rangeX = 20;
+		z.rotateObject = Obj("model", zigzag).transform;
+		m.eCreatorFighter = Creator("eCreatorFighter", (straight, 0.3f), (group.gameObject, 1f), (zigzag, 0.5f));
+
+		GameObject shooter = Enemy("enemyShooter", 300, 20);
+		EnemyTurn turn = shooter.AddComponent<EnemyTurn>();
+		turn.speed = 8;
+		turn.turnSpeed = 40;
+		EnemyWeaponFire fire = shooter.AddComponent<EnemyWeaponFire>();
+		fire.bullet = bullet;
+		fire.firePos = new[] { Obj("firePos", shooter, 0, 0, 2) };
+		fire.fireInterval = 1.5f;
+		m.eCreatorShooter = Creator("eCreatorShooter", (shooter, 0.6f));
+
+		EnemyRhombusGroup rhombus = Host.Prefab("enemyRhombusGroup").AddComponent<EnemyRhombusGroup>();
+		rhombus.speedFinal = 2;
+		rhombus.stopTime = 2;
+		rhombus.fireTime = 3;
+		rhombus.attackColor = Color.red;
+		rhombus.enemy = new GameObject[4];
+		for (int i = 0; i < 4; i++) {
+			GameObject r = Enemy("enemyRhombus", 100, 10);
+			r.transform.parent = rhombus.transform;
+			r.transform.localPosition = new Vector3((i - 1.5f) * 5, 0, 0);
+			r.GetComponent<SphereCollider>().enabled = false;
+			r.AddComponent<EnemyRhombus>().speed = 14;
+			r.AddComponent<MeshRenderer>();
+			Tween<TweenScale>(r, 0.5f).from = Vector3.one * 0.5f;
+			rhombus.enemy[i] = r;
+		}
+		m.eCreatorBomb = Creator("eCreatorBomb", (rhombus.gameObject, 2f));
+
+		GameObject rotate = Enemy("enemyRotate", 400, 30);
+		rotate.AddComponent<EnemyStraight>().speed = 5;
+		RotateEnemyObject spin = rotate.AddComponent<RotateEnemyObject>();
+		spin.speedRotate = 90;
+		spin.rotateObject = Obj("arm", rotate).transform;
+		EnemyFireChildWeapon child = rotate.AddComponent<EnemyFireChildWeapon>();
+		child.weapon = Laser(spin.rotateObject.gameObject);
+		child.fireInterval = 3;
+		m.eCreatorRotate = Creator("eCreatorRotate", (rotate, 1.5f));
+
+		GameObject helix = Enemy("enemyHelix", 300, 20);
+		EnemyHelix h = helix.AddComponent<EnemyHelix>();
+		h.bullet = bullet;
+		h.stopTrackingPosZ = 30;
+		m.eCreatorStopShooter = Creator("eCreatorStopShooter", (helix, 0.8f));
+
+		GameObject clone = Enemy("enemyClone", 200, 20);
+		clone.AddComponent<EnemyClone>().amountClone = 2;
+		clone.AddComponent<EnemyStraight>().speed = 6;
+		GameObject ring = Enemy("enemyCloneRing", 300, 20);
+		ring.AddComponent<EnemyCloneRing>();
+		ring.AddComponent<EnemyStraight>().speed = 6;
+		m.eCreatorUnique = Creator("eCreatorUnique", (clone, 1f), (ring, 1f), (Thunter(), 2f));
+
 		m.eCreatorItem = Creator("eCreatorItem", (GemEnemy(), 1f), (ItemPrefab("itemFighterStone", 9), 1f), (ItemPrefab("itemWingmanStone", 10), 1f), (ItemPrefab("itemCashMob", 11, 12), 1f));
+		m.eCreatorItemBonus = BonusCreator();
+		return g;
+	}
+
+	static GameObject EnemyBullet ()
+	{
+		GameObject g = Body("enemyBullet", "Untagged", EnemyBulletLayer, 0.6f);
+		EnemyHelixBullet b = g.AddComponent<EnemyHelixBullet>();
+		b.speed = 0.4f;
+		b.destoryTime = 4;
+		b.explosion = Host.Prefab("explosionBullet");
+		return g;
+	}
+
+	// A weapon that the enemy switches on; it hits the player while on and goes off by itself.
+	static GameObject Laser (GameObject parent)
+	{
+		GameObject g = Obj("laser", parent, 0, 0, 8);
+		g.layer = EnemyBulletLayer;
+		g.AddComponent<BoxCollider>().size = new Vector3(1, 1, 16);
+		BulletObjectFull b = g.AddComponent<BulletObjectFull>();
+		b.speed = 0;
+		b.offTime = 1.5f;
+		b.hitDestory = false;
+		b.damage = 100;
+		g.SetActive(false);
+		return g;
+	}
+
+	static GameObject Thunter ()
+	{
+		GameObject g = Host.Prefab("enemyThunter");
+		EnemyThunter t = g.AddComponent<EnemyThunter>();
+		t.rotateObject = Obj("rotate", g).transform;
+		t.explosion = Host.Prefab("explosionThunder");
+		t.objectFirst = Enemy("first", 200, 20);
+		t.objectSecond = Enemy("second", 200, 20);
+		t.objectFirst.transform.parent = t.rotateObject;
+		t.objectFirst.transform.localPosition = new Vector3(-6, 0, 0);
+		t.objectSecond.transform.parent = t.rotateObject;
+		t.objectSecond.transform.localPosition = new Vector3(6, 0, 0);
+		t.objectFirst.GetComponent<SphereCollider>().enabled = false;
+		t.objectSecond.GetComponent<SphereCollider>().enabled = false;
+		t.thunder = Obj("thunder", t.rotateObject.gameObject);
+		t.thunder.layer = EnemyBulletLayer;
+		t.thunder.AddComponent<BoxCollider>().size = new Vector3(10, 1, 1);
+		t.thunder.AddComponent<EnemyWeapon>().explosion = Host.Prefab("explosionThunder");
+		return g;
+	}
+
+	static GameObject BonusCreator ()
+	{
+		GameObject g = Host.Prefab("eCreatorItemBonus");
+		ItemCreatorBonus c = g.AddComponent<ItemCreatorBonus>();
+		c.createPos = Obj("createPos", g).transform;
+		GameObject gem = Body("itemBonusGem", "Item", ItemLayer, 1.5f);
+		ItemGem ig = gem.AddComponent<ItemGem>();
+		ig.exp = false;
+		ig.endSpeed = 25;
+		ig.effect = Host.Prefab("effectGetGem");
+		Obj("mesh", gem);
+		c.itemBonusGem = gem;
+		GameObject meteor = Body("enemyMeteor", "Enemy", EnemyLayer, 2f);
+		EnemyMeteor em = meteor.AddComponent<EnemyMeteor>();
+		em.speed = 40;
+		em.randomDirection = true;
+		for (int i = 1; i <= 4; i++) Hidden("meteor" + i, meteor);
+		EnemyWeapon w = meteor.AddComponent<EnemyWeapon>();
+		w.explosion = Host.Prefab("explosion");
+		w.destorySelf = true;
+		c.enemyMeteor = meteor;
 		return g;
 	}
 
@@ -189,6 +320,21 @@ public static partial class Scenes
 		p.sliderBomb = Slider(root, "SliderBomb");
 		p.buttonBomb = Button(root, "ButtonBomb");
 		p.explosionFighter = Host.Prefab("explosionFighter");
+		GameObject guided = Body("guidedMissile", "Untagged", PlayerBulletLayer, 1f);
+		BulletGuidedMissile gm = guided.AddComponent<BulletGuidedMissile>();
+		gm.explosion = Host.Prefab("explosionMissile");
+		gm.speed = 60;
+		GameObject radial = Body("radialMissile", "Untagged", PlayerBulletLayer, 1f);
+		BulletRadialMissile rm = radial.AddComponent<BulletRadialMissile>();
+		rm.explosion = Host.Prefab("explosionMissile");
+		rm.speed = 60;
+		p.weapon = new[] { new weaponUnited { weaponObject = guided, interval = 0.3f, soundNo = 0 }, new weaponUnited { weaponObject = radial, interval = 0.2f, soundNo = 1 } };
+		GameObject clear = Host.Prefab("enemyClear");
+		clear.layer = PlayerBulletLayer;
+		clear.transform.position = new Vector3(0, 0, 40);
+		clear.AddComponent<BoxCollider>().size = new Vector3(100, 20, 120);
+		clear.AddComponent<EnemyClearForInfinityGame>().effectDestroy = Host.Prefab("explosion");
+		p.enemyClear = clear;
 		return g;
 	}
 

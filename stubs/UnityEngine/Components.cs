@@ -65,10 +65,8 @@ namespace UnityEngine
 
 		internal static void Step ()
 		{
-			List<Collider> all = new List<Collider>();
-			foreach (GameObject g in Host.objects)
-				if (g.InScene && g.activeInHierarchy)
-					foreach (Component c in g.components) if (c is Collider && Valid((Collider)c)) all.Add((Collider)c);
+			Host.colliders.RemoveAll(c => c.destroyed);
+			List<Collider> all = Host.colliders.FindAll(Valid);
 			int n = all.Count;
 			float[] min = new float[n], max = new float[n];
 			int[] order = new int[n];

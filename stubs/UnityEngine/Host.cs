@@ -10,6 +10,8 @@ namespace UnityEngine
 	public static class Host
 	{
 		internal static List<GameObject> objects = new List<GameObject>();
+		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		internal static List<Collider> colliders = new List<Collider>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static bool building;
 		static List<Invocation> invokes = new List<Invocation>();
@@ -35,7 +37,7 @@ namespace UnityEngine
 		public static void Reset ()
 		{
 			foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
-			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
+			objects.Clear(); behaviours.Clear(); colliders.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
 			pendingScene = null; SceneName = null; fixedTime = 0;
 			Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Debug.logs.Clear(); GUILayout.labels.Clear();
 			Physics.Reset(); Screen.Reset(); Application.Reset();
@@ -179,13 +181,9 @@ namespace UnityEngine
 
 		static IEnumerable<MonoBehaviour> Running ()
 		{
-			foreach (GameObject g in objects.ToArray()) {
-				if (!g.InScene || !g.activeInHierarchy) continue;
-				foreach (Component c in g.components.ToArray()) {
-					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && !mb.destroyed && mb.enabled && g.activeInHierarchy) yield return mb;
-				}
-			}
+			behaviours.RemoveAll(b => b.destroyed);
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (!mb.destroyed && mb.enabled && mb.gameObject.InScene && mb.gameObject.activeInHierarchy) yield return mb;
 		}
 
 		// One frame of 1/60 s.

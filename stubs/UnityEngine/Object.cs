@@ -111,6 +111,8 @@ namespace UnityEngine
 		{
 			c.gameObject = this;
 			components.Add(c);
+			if (c is MonoBehaviour) Host.behaviours.Add((MonoBehaviour)c);
+			if (c is Collider) Host.colliders.Add((Collider)c);
 		}
 
 		public void SendMessage (string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }

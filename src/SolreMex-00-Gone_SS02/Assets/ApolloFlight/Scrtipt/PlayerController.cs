@@ -18,6 +18,7 @@ public class PlayerController : MonoBehaviour {
 	public GameObject explosionFighter;
 	public GameObject enemyClear;
 	public float weaponTime = 10f;
+	public float relayClearTime = 0.5f;
 	public float invincibleTime = 8f;
 	public bool checkRent;
 
@@ -162,9 +163,7 @@ public class PlayerController : MonoBehaviour {
 	void StartRelayGame () {
 		CreateFighter();
 		dragLock = false;
-		if(enemyClear){
-			Instantiate(enemyClear);
-		}
+		Destroy(Instantiate(enemyClear), relayClearTime);
 	}
 
 	void DestroyWingman (GameObject obj) {

@@ -1,0 +1,107 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ModeTests
+{
+	static GameObject[] InventoryButtons ()
+	{
+		Transform grid = GameObject.Find("PopupSelectFighter").transform.Find("Grid");
+		return Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject).Where(g => g.name == "InventoryFighter(Clone)").ToArray();
+	}
+
+	static void DestroyFighter ()
+	{
+		for (int i = 0; i < 3; i++) { Play.Fighter().SendMessage("ApplyDamage", 100); Play.Do("wait 1.1"); }
+	}
+
+	[Fact]
+	public void BonusStageEndsWithGemsGotOfTotalAndSavesThem ()
+	{
+		Game.Start();
+		Play.Do("call StageManager StartBonusStage", "wait 40");
+		Assert.Equal("BONUS STAGE", Play.Text("UI Root/lbStageName"));
+		Assert.True(Play.Active("PopupGameClearInfinityAndBonus"));
+		string got = ProjectData.countGetGem.ToString();
+		Assert.Equal(got + "[555555]/40", Play.Text("UI Root/PopupGameClearInfinityAndBonus/Label_GetGem"));
+		Play.Do("call GameManager GotoLobby", "wait 2");
+		Assert.Equal("2_Lobby", Host.SceneName);
+		Assert.Equal(got, Play.Secure("gemSum"));
+		Assert.Empty(Play.Errors());
+	}
+
+	[Fact]
+	public void InfinityRelaysToTheNextFighterThenShowsTheResultAndSavesTheRecord ()
+	{
+		Game.Start();
+		ProjectData.fighterLevel[1] = 1;
+		Play.Do("call StageManager StartInfinityGame", "wait 20");
+		Assert.Equal("INFINITY GAME", Play.Text("UI Root/lbStageName"));
+		Assert.Equal(2, ProjectData.countInfinityMode);
+		DestroyFighter();
+		Assert.True(Play.Active("PopupSelectFighter"));
+		Assert.True(Time.timeScale < 1);
+
+		InventoryButtons()[1].SendMessage("SelectWeapon");
+		Play.Do("call GameManager StartRelayGame", "wait 1");
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(2, ProjectData.fighterSelect);
+		Assert.Equal("fighter2(Clone)", Play.Fighter().name);
+
+		Play.Do("wait 5");
+		DestroyFighter();
+		Play.Do("wait 3");
+		Assert.True(Play.Active("PopupGameClearInfinityAndBonus"));
+		string score = Play.Text("UI Root/PopupGameClearInfinityAndBonus/Label_Score");
+		Assert.Equal(score, Play.Text("UI Root/PopupGameClearInfinityAndBonus/InfinityMode/lbBeforeScoreInfinity"));
+		Assert.Equal(score.Replace(",", ""), Play.Secure("highScoreInfinity"));
+		Assert.Matches("^00:[0-9]{2}$", Play.Text("UI Root/PopupGameClearInfinityAndBonus/InfinityMode/lbPlaytime"));
+		Play.Do("call GameManager GotoLobby", "wait 2");
+		Assert.Equal(2, PlayerPrefs.GetInt("countInfinityMode"));
+		Assert.Empty(Play.Errors());
+	}
+
+	[Fact]
+	public void RewardVideoDoublesTheGemsOnceAndTheLobbySavesThem ()
+	{
+		Game.Start();
+		Play.Do("call StageManager StartStage 1", "wait 60");
+		int gems = ProjectData.countGetGem;
+		Assert.True(gems > 0);
+		Play.Do("call GameManager WatchVideoRewardAd");
+		Assert.Equal(gems * 2 + "[555555]/" + Play.Text("UI Root/PopupGameClear/Label_GetGem").Split('/')[1], Play.Text("UI Root/PopupGameClear/Label_GetGem"));
+		Assert.False(GameObject.Find("ButtonRewardAd").GetComponent<UIButton>().isEnabled);
+		Play.Do("call GameManager GotoLobbyNormalGame", "wait 3");
+		Assert.Equal((gems * 2).ToString(), Play.Secure("gemSum"));
+	}
+
+	[Fact]
+	public void RelayRefusesADestroyedFighter ()
+	{
+		Game.Start();
+		ProjectData.fighterLevel[1] = 1;
+		Play.Do("call StageManager StartInfinityGame", "wait 3");
+		DestroyFighter();
+		InventoryButtons()[0].SendMessage("SelectWeapon");
+		Play.Do("call GameManager StartRelayGame");
+		Assert.True(Time.timeScale < 1);
+		Assert.True(GameObject.FindGameObjectsWithTag("Player").All(p => p.GetComponent<FighterMain>() == null));
+	}
+
+	[Fact]
+	public void InfinityRecordIsKeptUnlessBeatenAndNoPlayLeftIsRefused ()
+	{
+		Game.Start();
+		ProjectData.highScoreInfinity = 999999;
+		ProjectData.countInfinityMode = 1;
+		Play.Do("call StageManager StartInfinityGame", "wait 3");
+		DestroyFighter();
+		Play.Do("wait 3");
+		Assert.Equal("999,999", Play.Text("UI Root/PopupGameClearInfinityAndBonus/InfinityMode/lbBeforeScoreInfinity"));
+		Assert.Equal("0", Play.Secure("highScoreInfinity"));
+		Assert.False(ProjectData.newRecordInfinity);
+
+		Play.Do("call GameManager GotoLobby", "wait 2", "call StageManager StartInfinityGame", "wait 2");
+		Assert.Equal("2_Lobby", Host.SceneName);
+	}
+}
