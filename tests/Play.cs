@@ -27,6 +27,16 @@ static class Play
 		Do("call PlayerController UseBomb");
 	}
 
+	// Plays on with the invincible item taken every few seconds, one second at a time, until done says so.
+	public static void Survive (float seconds, System.Func<bool> done, System.Action watch = null)
+	{
+		for (int t = 0; t < seconds && !done(); t++) {
+			if (t % 5 == 0) GameObject.Find("PlayerController").SendMessage("GetItem", 6);
+			Do("wait 1");
+			if (watch != null) watch();
+		}
+	}
+
 	public static string Secure (string key) { return SecurityPlayerPrefs.GetString(key, Secret); }
 
 	public static string Text (string path)

@@ -32,7 +32,7 @@ public static partial class Scenes
 		EnemyBase b = g.AddComponent<EnemyBase>();
 		b.hp = hp;
 		b.getPoint = point;
-		b.explosion = Host.Prefab("explosion");
+		b.explosion = Effect("explosion");
 		return g;
 	}
 
@@ -61,7 +61,7 @@ public static partial class Scenes
 		b.powerIncrement = power / 2;
 		b.damage = power;
 		b.speed = 2f;
-		b.offTime = 0.8f;
+		b.offTime = 1f;
 		b.bulletSize = new[] { 1f, 1.2f, 1.4f };
 		b.bulletMesh = new[] { new Mesh { name = "bullet1" }, new Mesh { name = "bullet2" }, new Mesh { name = "bullet3" } };
 		b.bulletColorByLevel = new[] { Color.white, Color.grey, Color.red, Color.black, Color.white };
@@ -103,7 +103,14 @@ public static partial class Scenes
 		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
 		cam.AddComponent<Camera>();
 		cam.AddComponent<UnityStandardAssets.ImageEffects.Bloom>();
+		cam.AddComponent<CameraPovForScreenRatio>().mainCamera = cam.GetComponent<Camera>();
+		Obj("FpsCheck").AddComponent<FpsCheck>();
+		UISprite bar = Sprite(root, "BottomBar");
+		bar.height = 300;
+		bar.gameObject.AddComponent<UiSpriteSizeForAdmob>().changeSize = true;
+		Obj("TopBar", root, 0, 900).AddComponent<UiSpriteSizeForAdmob>();
 
+		bossMaterial = new Material { name = "boss" };
 		Edges();
 		GameObject enemyManager = EnemyManagerObject();
 		ItemManagerObject();
@@ -114,7 +121,7 @@ public static partial class Scenes
 	static void Edges ()
 	{
 		GameObject edges = Obj("Edge");
-		foreach (var e in new[] { (0f, -30f, 140f, 10f), (0f, 135f, 140f, 10f), (-50f, 50f, 10f, 200f), (50f, 50f, 10f, 200f) }) {
+		foreach (var e in new[] { (0f, -80f, 300f, 100f), (0f, 185f, 300f, 100f), (-100f, 50f, 100f, 400f), (100f, 50f, 100f, 400f) }) {
 			GameObject g = Obj("edge", edges, e.Item1, 0, e.Item2);
 			g.layer = EdgeLayer;
 			g.AddComponent<BoxCollider>().size = new Vector3(e.Item3, 20, e.Item4);
@@ -160,8 +167,9 @@ public static partial class Scenes
 		m.eCreatorShooter = Creator("eCreatorShooter", (shooter, 0.6f));
 
 		EnemyRhombusGroup rhombus = Host.Prefab("enemyRhombusGroup").AddComponent<EnemyRhombusGroup>();
-		rhombus.speedFinal = 2;
-		rhombus.stopTime = 2;
+		rhombus.speedFirst = 15;
+		rhombus.speedFinal = 0;
+		rhombus.stopTime = 1.5f;
 		rhombus.fireTime = 3;
 		rhombus.attackColor = Color.red;
 		rhombus.enemy = new GameObject[4];
@@ -201,8 +209,141 @@ public static partial class Scenes
 		ring.AddComponent<EnemyStraight>().speed = 6;
 		m.eCreatorUnique = Creator("eCreatorUnique", (clone, 1f), (ring, 1f), (Thunter(), 2f));
 
+		m.eCreatorMiddleBoss = Creator("eCreatorMiddleBoss", (MiddleBoss(bullet), 1f), (BossAPrefab(bullet), 1f));
+		GameObject finalCreator = Creator("eCreatorBoss", (FinalBoss(bullet, m.eCreatorTracker), 1f));
+		finalCreator.GetComponent<EnemyCreator>().tempBossHp = 1500;
+		finalCreator.GetComponent<EnemyCreator>().tempBossBombDamage = 500;
+		m.eCreatorBoss = finalCreator;
 		m.eCreatorItem = Creator("eCreatorItem", (GemEnemy(), 1f), (ItemPrefab("itemFighterStone", 9), 1f), (ItemPrefab("itemWingmanStone", 10), 1f), (ItemPrefab("itemCashMob", 11, 12), 1f));
 		m.eCreatorItemBonus = BonusCreator();
+		return g;
+	}
+
+	static Material bossMaterial;
+
+	static GameObject Effect (string name)
+	{
+		GameObject g = Host.Prefab(name);
+		g.AddComponent<MeshRenderer>();
+		g.AddComponent<AlphaChange>().speed = -2;
+		return g;
+	}
+
+	// A boss with weak points: each takes the damage, the marks show where they are.
+	static GameObject BossBody (string name, GameObject bullet, int weakPoints, float speed, bool fires = true)
+	{
+		GameObject g = Host.Prefab(name);
+		g.tag = "Boss";
+		Boss b = g.AddComponent<Boss>();
+		b.speed = speed;
+		b.materialBoss = bossMaterial;
+		b.enemyBomb = Host.Prefab("bossClearDestroyAllEnemy");
+		b.enemyBomb.layer = PlayerBulletLayer;
+		b.enemyBomb.AddComponent<SphereCollider>().radius = 80;
+		b.enemyBomb.AddComponent<BossClearDestroyAllEnemy>();
+		b.explosion = Effect("explosionBoss");
+		b.glowPlane = Host.Prefab("glowPlane");
+		b.glowPlane.AddComponent<MeshRenderer>();
+		ColorChange glow = b.glowPlane.AddComponent<ColorChange>();
+		glow.startColor = Color.white;
+		glow.finishColor = Color.clear;
+		glow.speed = 2;
+		b.pointMark = Host.Prefab("pointMark");
+		b.weakPointMark = Host.Prefab("weakPointMark");
+		b.weakPointMark.AddComponent<TrackingPosition>();
+		Hidden("effectPhaseMode", g);
+		b.weakPoint = new GameObject[weakPoints];
+		for (int i = 0; i < weakPoints; i++) {
+			GameObject w = Obj("weakPoint" + i, g, (i - (weakPoints - 1) / 2f) * 8, 0, 3);
+			w.tag = "Enemy";
+			w.layer = EnemyLayer;
+			SphereCollider c = w.AddComponent<SphereCollider>();
+			c.radius = 2;
+			c.enabled = false;
+			BossWeakPoint p = w.AddComponent<BossWeakPoint>();
+			p.explosion = Effect("explosionWeakPoint");
+			p.effectHit = Host.Prefab("effectHit");
+			b.weakPoint[i] = w;
+		}
+		if (!fires) return g;
+		BossFireBullet fire = g.AddComponent<BossFireBullet>();
+		fire.bullet = bullet;
+		fire.bulletPos = new[] { Obj("bulletPos0", g, -4, 0, -4).transform, Obj("bulletPos1", g, 4, 0, -4).transform };
+		fire.intervalAttack = 0.5f;
+		return g;
+	}
+
+	static GameObject MiddleBoss (GameObject bullet)
+	{
+		GameObject g = BossBody("bossMiddle", bullet, 3, 8);
+		Boss b = g.GetComponent<Boss>();
+		b.hp = 1000;
+		b.progressHp = Obj("progressHp", g, 0, 0, 6);
+		b.modelObject = Obj("model", g);
+		b.modelObject.AddComponent<Animation>().AddClip("Take 001", 2);
+		GameObject body = Obj("body", g, 0, 0, -2);
+		body.layer = EnemyLayer;
+		body.AddComponent<BoxCollider>().size = new Vector3(6, 2, 4);
+		CollSendEvent armour = body.AddComponent<CollSendEvent>();
+		armour.eventReceiver = g;
+		armour.eventName = new[] { "WeakPointMarkOn", "WeakPointMarkOn" };
+		return g;
+	}
+
+	static GameObject BossAPrefab (GameObject bullet)
+	{
+		GameObject g = Enemy("bossA", 3000, 500);
+		g.GetComponent<SphereCollider>().radius = 5;
+		BossA a = g.AddComponent<BossA>();
+		a.bullet = bullet;
+		a.bulletPos = new[] { Obj("bulletPos0", g, -3, 0, 3).transform, Obj("bulletPos1", g, 3, 0, 3).transform };
+		a.effectHit = Obj("effectHit", g);
+		a.changeColorObject = Obj("model", g);
+		a.changeColorObject.AddComponent<MeshRenderer>();
+		return g;
+	}
+
+	// The final boss: four parts around a pivot, brought in turn by the pivot's rotation.
+	static GameObject FinalBoss (GameObject bullet, GameObject enemyCreator)
+	{
+		GameObject g = Host.Prefab("bossFinal");
+		g.tag = "Enemy";
+		BossFinal f = g.AddComponent<BossFinal>();
+		f.explosion = Effect("explosionBoss");
+		f.enemyBomb = Host.Prefab("bossClearDestroyAllEnemy");
+		f.enemyBomb.layer = PlayerBulletLayer;
+		f.enemyBomb.AddComponent<SphereCollider>().radius = 80;
+		f.enemyBomb.AddComponent<BossClearDestroyAllEnemy>();
+		f.pivot = Obj("pivot", g);
+		TweenRotation turn = Tween<TweenRotation>(f.pivot, 1.5f, "CompletePivotRotation");
+		turn.eventReceiver = g;
+		turn.from = new Vector3(0, 90, 0);
+		turn.enabled = true;
+		GameObject core = Obj("core", f.pivot);
+		core.layer = EnemyLayer;
+		core.AddComponent<SphereCollider>().radius = 6;
+		CollSendMessage ram = core.AddComponent<CollSendMessage>();
+		ram.collTag = "Player";
+		ram.eventName = "ApplyDamage";
+		ram.sendValueInt = 100;
+		f.parts = new GameObject[4];
+		for (int i = 0; i < 4; i++) {
+			GameObject part = BossBody("part" + i, bullet, 2, 0, i % 2 == 0);
+			part.transform.parent = f.pivot.transform;
+			part.transform.localRotation = Quaternion.Euler(0, 90 * i, 0);
+			part.transform.localPosition = part.transform.localRotation * new Vector3(0, 0, 12);
+			part.GetComponent<Boss>().messageReciver = g;
+			if (i % 2 == 1) {
+				BossFireEnemy spawn = part.AddComponent<BossFireEnemy>();
+				spawn.enemyCreator = enemyCreator;
+				spawn.enemyType = 0;
+				spawn.amoutEnemyMin = 2;
+				spawn.amoutEnemyMax = 4;
+				spawn.gate = new[] { Obj("gate", part, 0, 0, -4).transform };
+			}
+			part.SetActive(false);
+			f.parts[i] = part;
+		}
 		return g;
 	}
 
@@ -307,6 +448,20 @@ public static partial class Scenes
 		PlayerController p = g.AddComponent<PlayerController>();
 		p.fighter = new wingman[4];
 		for (int i = 0; i < 4; i++) p.fighter[i] = Config(Fighter("fighter" + (i + 1)), Bullet("bulletFighter" + (i + 1), 100 + i * 20), 0.1f, 10, i);
+		BulletObjectFull reflect = p.fighter[1].bulletObject.GetComponent<BulletObjectFull>();
+		reflect.gameObject.AddComponent<BulletReflect>();
+		reflect.selfMessage = true;
+		reflect.hitDestory = false;
+		BulletObjectFull slow = p.fighter[2].bulletObject.GetComponent<BulletObjectFull>();
+		slow.gameObject.AddComponent<BulletSpeedDown>().effectSpeedDown = Host.Prefab("effectSpeedDown");
+		slow.gameObject.AddComponent<BulletChangeScale>().addScale = 0.5f;
+		slow.selfMessage = true;
+		slow.dotDamage = true;
+		BulletObjectFull blast = p.fighter[3].bulletObject.GetComponent<BulletObjectFull>();
+		GameObject smallBomb = Body("weaponBombSmall", "Untagged", PlayerBulletLayer, 4f);
+		smallBomb.AddComponent<WeaponBomb>().destroyTime = 0.2f;
+		blast.gameObject.AddComponent<BulletBomb>().bombObject = smallBomb;
+		blast.selfMessage = true;
 		GameObject wingmanObject = Body("wingman", "Player", PlayerLayer, 1f);
 		wingmanObject.AddComponent<Wingman>();
 		p.wingmanType = Enumerable.Range(0, 4).Select(i => Config(wingmanObject, Bullet("bulletWingman", 50), 0.3f, 4, 0)).ToArray();
@@ -320,6 +475,8 @@ public static partial class Scenes
 		p.sliderBomb = Slider(root, "SliderBomb");
 		p.buttonBomb = Button(root, "ButtonBomb");
 		p.explosionFighter = Host.Prefab("explosionFighter");
+		ParticleSetColor sparks = p.explosionFighter.AddComponent<ParticleSetColor>();
+		sparks.particleObject = new[] { Obj("sparks", p.explosionFighter).AddComponent<ParticleSystem>() };
 		GameObject guided = Body("guidedMissile", "Untagged", PlayerBulletLayer, 1f);
 		BulletGuidedMissile gm = guided.AddComponent<BulletGuidedMissile>();
 		gm.explosion = Host.Prefab("explosionMissile");
@@ -343,7 +500,7 @@ public static partial class Scenes
 		GameObject g = Obj("GameManager");
 		g.tag = "GameController";
 		GameManager m = g.AddComponent<GameManager>();
-		m.bossMaterial = new Material { name = "boss" };
+		m.bossMaterial = bossMaterial;
 		m.bossColorWithBloom = Color.white;
 		m.bossColorNotBloom = Color.grey;
 		m.lightObject = Host.Prefab("light");
@@ -395,6 +552,9 @@ public static partial class Scenes
 		m.objectNormalGame = Hidden("ObjectNormalGame");
 		m.backgroundPanel = Obj("BackgroundPanel", m.objectNormalGame);
 		m.backgroundPanel.AddComponent<MeshRenderer>();
+		PingpongColor pulse = m.backgroundPanel.AddComponent<PingpongColor>();
+		pulse.endColor = Color.grey;
+		pulse.pingpongSpeed = 0.5f;
 		m.objectBonusGame = Hidden("ObjectBonusGame");
 		m.backgroundWarpPanel = Obj("BackgroundWarpPanel", m.objectBonusGame);
 		m.backgroundWarpPanel.AddComponent<MeshRenderer>();
@@ -414,6 +574,7 @@ public static partial class Scenes
 		m.inforRuleOfStar = Hidden("InforRuleOfStar", root);
 		Children(m.inforRuleOfStar, false, "checkA", "checkB", "checkC");
 		m.effectGameClear = Enumerable.Range(0, 3).Select(i => Host.Prefab("effectGameClear")).ToArray();
+		foreach (GameObject e in m.effectGameClear) { e.AddComponent<MeshRenderer>(); e.AddComponent<ColorRandom>(); }
 		m.effGlowGameClear = Enumerable.Range(0, 3).Select(i => Host.Prefab("effGlowGameClear")).ToArray();
 
 		m.popupSelectFighter = Popup("PopupSelectFighter", root);

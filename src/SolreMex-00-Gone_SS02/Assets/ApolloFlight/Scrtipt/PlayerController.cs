@@ -104,6 +104,9 @@ public class PlayerController : MonoBehaviour {
 		pos.x = Mathf.Clamp(pos.x, -rangeX, rangeX);
 		pos.z = Mathf.Clamp(pos.z, rangeMinZ, rangeMaxZ);
 		fighterObject.transform.position = pos;
+		if(delta.x != 0){
+			fighterObject.SendMessage(delta.x > 0 ? "PlayAnimation" : "ReverseAnimation", SendMessageOptions.DontRequireReceiver);
+		}
 	}
 
 	public void ChargeBomb (int n) {
