@@ -172,7 +172,7 @@ public static partial class Scenes
 		Children(Label(p.itemPurchase, "LabelAmount").gameObject, false, "cash", "gem", "wStone", "fStone");
 		p.itemPurchaseUnique = PurchasePanelPrefab("PurchasePanelUnique");
 		Children(p.itemPurchaseUnique, false, "noAds1", "rookiePackage1");
-		Label(p.itemPurchaseUnique, "LabelDescription").gameObject.SetActive(false);
+		Label(p.itemPurchaseUnique, "LabelDescription", "No more banner and interstitial ads").gameObject.SetActive(false);
 		GameObject iap = Obj("IAPManager");
 		iap.AddComponent<IAPManager>().purchaseManager = g;
 	}
