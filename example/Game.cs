@@ -13,7 +13,8 @@ public static class Game
 	static Dictionary<FieldInfo, object> initialData;
 	public static readonly string[] SceneNames = { "2_Lobby", "3_inGame", "Map", "Tutorial", "TutorialFirst", "StageTool" };
 
-	// A new run of the program: empty engine, fresh ProjectData, the given seed, the first scene loaded and settled.
+	// A new run of the program: empty engine, fresh ProjectData, the given seed; the program starts at the lobby,
+	// and another scene is then loaded as the player would go there. Each scene settles for 2 seconds.
 	public static void Start (string scene = "2_Lobby", int seed = 1, int width = 1080, int height = 1920)
 	{
 		Host.Reset();
@@ -23,6 +24,9 @@ public static class Game
 		foreach (var field in initialData) field.Key.SetValue(null, field.Value);
 		UnityEngine.Random.InitState(seed);
 		Scenes.Register();
+		Host.LoadScene("2_Lobby");
+		Host.Run(2f);
+		if (scene == "2_Lobby") return;
 		Host.LoadScene(scene);
 		Host.Run(2f);
 	}

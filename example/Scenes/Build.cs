@@ -7,6 +7,10 @@ public static partial class Scenes
 	{
 		Host.RegisterScene("2_Lobby", Lobby);
 		Host.RegisterScene("3_inGame", InGame);
+		Host.RegisterScene("Tutorial", Tutorial);
+		Host.RegisterScene("TutorialFirst", TutorialFirst);
+		Host.RegisterScene("Map", Map);
+		Host.RegisterScene("StageTool", StageTool);
 		Layers();
 	}
 
