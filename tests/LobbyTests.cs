@@ -58,7 +58,10 @@ public class LobbyTests
 		Game.Start();
 		ProjectData.starSum = 3;
 		ProjectData.countGetGem = 250;
+		ProjectData.statusCashMob = -1;
 		Reload();
+		Assert.Equal(30, ProjectData.cashSum);
+		Assert.Equal(ProjectData.intervalCashMob, ProjectData.statusCashMob);
 		Play.Do("call RewardManager PopupOpenReward", "wait 0.5");
 		Assert.Equal("3", Play.Text("UI Root/PopupReward/lbAttainAmount"));
 		Assert.Equal(13, Panels().Length);

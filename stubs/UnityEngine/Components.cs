@@ -102,7 +102,7 @@ namespace UnityEngine
 		{
 			if (!Valid(self) || other.destroyed) return;
 			foreach (Component c in self.gameObject.components.ToArray())
-				if (c is MonoBehaviour && !c.destroyed && ((MonoBehaviour)c).awoken) Messages.Call((MonoBehaviour)c, message, other, false);
+				if (c is MonoBehaviour && !c.destroyed && ((MonoBehaviour)c).awoken) Messages.Call((MonoBehaviour)c, message, other);
 		}
 	}
 

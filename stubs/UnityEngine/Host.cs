@@ -68,16 +68,16 @@ namespace UnityEngine
 			foreach (GameObject g in objects.GetRange(first, objects.Count - first).ToArray())
 				if (g.InScene && g.activeInHierarchy)
 					foreach (Component c in g.components.ToArray())
-						if (c is MonoBehaviour && !((MonoBehaviour)c).awoken) { woken.Add((MonoBehaviour)c); ((MonoBehaviour)c).awoken = true; Messages.Call((MonoBehaviour)c, "Awake", null, false); }
-			foreach (MonoBehaviour mb in woken) if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Messages.Call(mb, "OnEnable", null, false);
+						if (c is MonoBehaviour && !((MonoBehaviour)c).awoken) { woken.Add((MonoBehaviour)c); ((MonoBehaviour)c).awoken = true; Messages.Call((MonoBehaviour)c, "Awake", null); }
+			foreach (MonoBehaviour mb in woken) if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Messages.Call(mb, "OnEnable", null);
 		}
 
 		internal static void LoadLevel (string name) { pendingScene = name; }
 
 		internal static void Wake (MonoBehaviour mb)
 		{
-			if (!mb.awoken) { mb.awoken = true; Messages.Call(mb, "Awake", null, false); }
-			if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Messages.Call(mb, "OnEnable", null, false);
+			if (!mb.awoken) { mb.awoken = true; Messages.Call(mb, "Awake", null); }
+			if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Messages.Call(mb, "OnEnable", null);
 		}
 
 		static List<GameObject> Subtree (GameObject g)
@@ -105,7 +105,7 @@ namespace UnityEngine
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb == null || !mb.awoken) continue;
 					StopCoroutines(mb);
-					if (mb.enabled) Messages.Call(mb, "OnDisable", null, false);
+					if (mb.enabled) Messages.Call(mb, "OnDisable", null);
 				}
 			}
 		}
@@ -131,8 +131,8 @@ namespace UnityEngine
 				if (comp is MonoBehaviour && ((MonoBehaviour)comp).awoken) {
 					MonoBehaviour mb = (MonoBehaviour)comp;
 					StopCoroutines(mb);
-					if (mb.enabled && mb.gameObject.activeInHierarchy) Messages.Call(mb, "OnDisable", null, false);
-					Messages.Call(mb, "OnDestroy", null, false);
+					if (mb.enabled && mb.gameObject.activeInHierarchy) Messages.Call(mb, "OnDisable", null);
+					Messages.Call(mb, "OnDestroy", null);
 				}
 				obj.destroyed = true;
 				if (comp != null) comp.gameObject.components.Remove(comp);
@@ -142,11 +142,11 @@ namespace UnityEngine
 			foreach (GameObject o in tree)
 				foreach (Component c in o.components.ToArray()) {
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && mb.awoken && mb.enabled && o.activeInHierarchy) { StopCoroutines(mb); Messages.Call(mb, "OnDisable", null, false); }
+					if (mb != null && mb.awoken && mb.enabled && o.activeInHierarchy) { StopCoroutines(mb); Messages.Call(mb, "OnDisable", null); }
 				}
 			foreach (GameObject o in tree)
 				foreach (Component c in o.components.ToArray())
-					if (c is MonoBehaviour && ((MonoBehaviour)c).awoken) Messages.Call((MonoBehaviour)c, "OnDestroy", null, false);
+					if (c is MonoBehaviour && ((MonoBehaviour)c).awoken) Messages.Call((MonoBehaviour)c, "OnDestroy", null);
 			if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
 			foreach (GameObject o in tree) {
 				o.destroyed = true;
@@ -162,10 +162,6 @@ namespace UnityEngine
 		internal static void CancelInvoke (MonoBehaviour target, string method)
 		{
 			invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking (MonoBehaviour target, string method)
-		{
-			return invokes.Exists(i => ReferenceEquals(i.target, target) && i.method == method);
 		}
 
 		internal static void StepCoroutine (Coroutine c)
@@ -190,15 +186,15 @@ namespace UnityEngine
 		public static void Step ()
 		{
 			Time.BeginFrame(FrameTime);
-			foreach (MonoBehaviour mb in Running()) if (!mb.started) { mb.started = true; Messages.Call(mb, "Start", null, false); }
+			foreach (MonoBehaviour mb in Running()) if (!mb.started) { mb.started = true; Messages.Call(mb, "Start", null); }
 			while (fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f) {
 				fixedTime += Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
-				foreach (MonoBehaviour mb in Running()) if (mb.started) Messages.Call(mb, "FixedUpdate", null, false);
+				foreach (MonoBehaviour mb in Running()) if (mb.started) Messages.Call(mb, "FixedUpdate", null);
 				Physics.Step();
 			}
 			Time.deltaTime = FrameTime * Time.timeScale;
-			foreach (MonoBehaviour mb in Running()) if (mb.started) Messages.Call(mb, "Update", null, false);
+			foreach (MonoBehaviour mb in Running()) if (mb.started) Messages.Call(mb, "Update", null);
 			RunInvokes();
 			foreach (Coroutine c in coroutines.ToArray())
 				if (!c.finished && c.frame != Time.frameCount && c.resumeAt <= Time.time + 1e-5f) {
@@ -206,9 +202,9 @@ namespace UnityEngine
 					else StepCoroutine(c);
 				}
 			coroutines.RemoveAll(c => c.finished);
-			foreach (MonoBehaviour mb in Running()) if (mb.started) Messages.Call(mb, "LateUpdate", null, false);
+			foreach (MonoBehaviour mb in Running()) if (mb.started) Messages.Call(mb, "LateUpdate", null);
 			GUILayout.labels.Clear();
-			foreach (MonoBehaviour mb in Running()) Messages.Call(mb, "OnGUI", null, false);
+			foreach (MonoBehaviour mb in Running()) Messages.Call(mb, "OnGUI", null);
 			EndOfFrame();
 			Input.EndFrame();
 		}
@@ -221,7 +217,7 @@ namespace UnityEngine
 				if (!invokes.Contains(i)) continue;
 				if (i.target.destroyed) { invokes.Remove(i); continue; }
 				if (i.repeat > 0) i.time += i.repeat; else invokes.Remove(i);
-				if (!Messages.Call(i.target, i.method, null, false))
+				if (!Messages.Call(i.target, i.method, null))
 					Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");
 			}
 		}

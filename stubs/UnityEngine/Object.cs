@@ -124,7 +124,7 @@ namespace UnityEngine
 			if (activeInHierarchy) {
 				foreach (Component c in components.ToArray()) {
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && !mb.destroyed && Messages.Call(mb, methodName, value, true)) received = true;
+					if (mb != null && !mb.destroyed && Messages.Call(mb, methodName, value)) received = true;
 				}
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
@@ -174,7 +174,7 @@ namespace UnityEngine
 				enabledValue = value;
 				MonoBehaviour mb = this as MonoBehaviour;
 				if (mb != null && !destroyed && gameObject.InScene && gameObject.activeInHierarchy && mb.awoken)
-					Messages.Call(mb, value ? "OnEnable" : "OnDisable", null, false);
+					Messages.Call(mb, value ? "OnEnable" : "OnDisable", null);
 			}
 		}
 	}
@@ -189,7 +189,6 @@ namespace UnityEngine
 	{
 		internal IEnumerator routine;
 		internal MonoBehaviour owner;
-		internal string methodName;
 		internal float resumeAt;
 		internal bool finished;
 		internal int frame;
@@ -203,31 +202,20 @@ namespace UnityEngine
 		public void InvokeRepeating (string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke () { Host.CancelInvoke(this, null); }
 		public void CancelInvoke (string methodName) { Host.CancelInvoke(this, methodName); }
-		public bool IsInvoking (string methodName) { return Host.IsInvoking(this, methodName); }
 
 		public Coroutine StartCoroutine (string methodName)
 		{
 			MethodInfo m = Messages.Find(GetType(), methodName, 0);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return StartCoroutine((IEnumerator)m.Invoke(this, null), methodName);
+			return StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
-		public Coroutine StartCoroutine (IEnumerator routine) { return StartCoroutine(routine, null); }
-		Coroutine StartCoroutine (IEnumerator routine, string methodName)
+		public Coroutine StartCoroutine (IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { routine = routine, owner = this, methodName = methodName };
+			Coroutine c = new Coroutine { routine = routine, owner = this };
 			Host.StepCoroutine(c);
 			if (!c.finished) Host.coroutines.Add(c);
 			return c;
 		}
-		public void StopCoroutine (string methodName)
-		{
-			foreach (Coroutine c in Host.coroutines) if (c.owner == (object)this && c.methodName == methodName) c.finished = true;
-		}
-		public void StopAllCoroutines ()
-		{
-			foreach (Coroutine c in Host.coroutines) if (c.owner == (object)this) c.finished = true;
-		}
-		public static void print (object message) { Debug.Log(message); }
 	}
 
 	// Calls a script's method by name, with any access, as the engine does for messages and events.
@@ -255,7 +243,7 @@ namespace UnityEngine
 		}
 
 		// Calls the method; false when the behaviour has none of that name.
-		internal static bool Call (MonoBehaviour target, string name, object value, bool isMessage)
+		internal static bool Call (MonoBehaviour target, string name, object value)
 		{
 			MethodInfo[] methods = Methods(target.GetType(), name);
 			if (methods.Length == 0) return false;

@@ -37,7 +37,7 @@ namespace UnityEngine
 		internal static void Reset () { width = 1080; height = 1920; dpi = 420; }
 	}
 
-	public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer, LinuxPlayer }
+	public enum RuntimePlatform { WindowsEditor, Android }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
@@ -56,7 +56,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { None, Escape }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
@@ -79,7 +79,6 @@ namespace UnityEngine
 		public static Touch GetTouch (int i) { return touches[i]; }
 		public static bool GetMouseButton (int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown (int button) { return button == 0 && mouseHeld && !mouseWasHeld; }
-		public static bool GetMouseButtonUp (int button) { return button == 0 && !mouseHeld && mouseWasHeld; }
 
 		// Host side: what the player does in the coming frame.
 		public static void SetKey (KeyCode key) { keys.Add(key); }
@@ -99,10 +98,7 @@ namespace UnityEngine
 		public static void SetInt (string key, int value) { values[key] = value; }
 		public static int GetInt (string key) { return GetInt(key, 0); }
 		public static int GetInt (string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static bool HasKey (string key) { return values.ContainsKey(key); }
-		public static void DeleteKey (string key) { values.Remove(key); }
 		public static void DeleteAll () { values.Clear(); }
-		public static void Save () { }
 	}
 
 	public enum LogType { Error, Warning, Log, Exception }
@@ -113,7 +109,6 @@ namespace UnityEngine
 		public static Action<LogType, string> output = (t, m) => Console.WriteLine(t == LogType.Log ? m : t + ": " + m);
 		static void Write (LogType type, string message) { logs.Add((type, message)); output(type, message); }
 		public static void Log (object message) { Write(LogType.Log, message == null ? "Null" : message.ToString()); }
-		public static void LogWarning (object message) { Write(LogType.Warning, message.ToString()); }
 		public static void LogError (object message) { Write(LogType.Error, message.ToString()); }
 		public static void LogException (Exception e) { Write(LogType.Exception, e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
 	}

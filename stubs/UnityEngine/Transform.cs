@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine.Transform: parent and children, local and world position, rotation and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
@@ -31,12 +30,10 @@ namespace UnityEngine
 				if (gameObject.InScene && before != gameObject.activeInHierarchy) Host.ActiveChanged(gameObject, !before);
 			}
 		}
-		public void SetParent (Transform p) { parent = p; }
 		internal void SetParentRaw (Transform p) { parentValue = p; p.children.Add(this); }
 		public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int i) { return children[i]; }
-		public IEnumerator GetEnumerator () { return children.ToArray().GetEnumerator(); }
 
 		static float Div (float a, float b) { return b == 0 ? a : a / b; }
 
@@ -65,8 +62,6 @@ namespace UnityEngine
 		{
 			get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public void Translate (Vector3 translation) { Translate(translation, Space.Self); }
