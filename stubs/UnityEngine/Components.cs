@@ -128,7 +128,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material sharedMaterial = new Material();
 		bool ownMaterial;
 		// As in Unity: the first use makes this renderer its own copy of the shared material.
@@ -149,7 +148,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, far = 1000, near = 0.3f;
+		public float fieldOfView = 60, far = 1000;
 		public static Camera main
 		{
 			get {

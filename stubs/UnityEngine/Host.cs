@@ -88,19 +88,26 @@ namespace UnityEngine
 			return list;
 		}
 
+		// The object and those below it that are active themselves: what turns on or off with it.
+		static List<GameObject> ActiveSubtree (GameObject g)
+		{
+			List<GameObject> list = new List<GameObject> { g };
+			for (int i = 0; i < list.Count; i++)
+				foreach (Transform c in list[i].transform.children) if (c.gameObject.activeSelf) list.Add(c.gameObject);
+			return list;
+		}
+
 		internal static void WakeTree (GameObject root)
 		{
-			foreach (GameObject g in Subtree(root))
-				if (g.activeInHierarchy)
-					foreach (Component c in g.components.ToArray()) if (c is MonoBehaviour) Wake((MonoBehaviour)c);
+			foreach (GameObject g in ActiveSubtree(root))
+				foreach (Component c in g.components.ToArray()) if (c is MonoBehaviour) Wake((MonoBehaviour)c);
 		}
 
 		internal static void ActiveChanged (GameObject g, bool nowActive)
 		{
 			if (building) return;
 			if (nowActive) { WakeTree(g); return; }
-			foreach (GameObject o in Subtree(g)) {
-				if (!o.activeSelf) continue;
+			foreach (GameObject o in ActiveSubtree(g)) {
 				foreach (Component c in o.components.ToArray()) {
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb == null || !mb.awoken) continue;
