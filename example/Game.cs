@@ -17,6 +17,7 @@ public static class Game
 	// and another scene is then loaded as the player would go there. Each scene settles for 2 seconds.
 	public static void Start (string scene = "2_Lobby", int seed = 1, int width = 1080, int height = 1920)
 	{
+		CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		Host.Reset();
 		Screen.width = width;
 		Screen.height = height;
