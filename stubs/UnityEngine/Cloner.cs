@@ -59,7 +59,7 @@ namespace UnityEngine
 			for (Type t = src.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType) {
 				BindingFlags flags = BindingFlags.Instance | BindingFlags.DeclaredOnly | BindingFlags.Public | (builtIn ? BindingFlags.NonPublic : 0);
 				foreach (FieldInfo f in t.GetFields(flags)) {
-					if (f.IsInitOnly || f.IsNotSerialized || f.Name == "gameObject") continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.Name == "gameObject") continue;
 					object v = builtIn ? Remap(f.GetValue(src), map) : Copy(f.GetValue(src), f.FieldType, map);
 					if (v != Skip) f.SetValue(dst, v);
 				}
@@ -100,7 +100,7 @@ namespace UnityEngine
 				foreach (object e in (IList)v) { object c = Copy(e, type.GetGenericArguments()[0], map); list.Add(c == Skip ? null : c); }
 				return list;
 			}
-			if (type.IsSerializable && type.GetConstructor(Type.EmptyTypes) != null) {
+			if (type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null) {
 				object n = Activator.CreateInstance(type);
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) {
 					object e = Copy(f.GetValue(v), f.FieldType, map);
