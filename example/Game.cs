@@ -11,11 +11,11 @@ using UnityEngine;
 public static class Game
 {
 	static Dictionary<FieldInfo, object> initialData;
-	public static readonly string[] SceneNames = { "2_Lobby", "3_inGame", "Map", "Tutorial", "TutorialFirst", "StageTool" };
 
-	// A new run of the program: empty engine, fresh ProjectData, the given seed; the program starts at the lobby,
-	// and another scene is then loaded as the player would go there. Each scene settles for 2 seconds.
-	public static void Start (string scene = "2_Lobby", int seed = 1, int width = 1080, int height = 1920)
+	// A new run of the program: empty engine, fresh ProjectData, the given seed, the saved PlayerPrefs (KEY=VALUE) of
+	// earlier runs; the program starts at the lobby, and the stage tool scene is then opened on its own. Each scene
+	// settles for 2 seconds.
+	public static void Start (string scene = "2_Lobby", int seed = 1, int width = 1080, int height = 1920, params string[] prefs)
 	{
 		CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		Host.Reset();
@@ -24,6 +24,12 @@ public static class Game
 		if (initialData == null) initialData = typeof(ProjectData).GetFields(BindingFlags.Public | BindingFlags.Static).ToDictionary(f => f, f => f.GetValue(null));
 		foreach (var field in initialData) field.Key.SetValue(null, field.Value);
 		UnityEngine.Random.InitState(seed);
+		foreach (string pref in prefs) {
+			string[] kv = pref.Split('=', 2);
+			int i;
+			if (int.TryParse(kv[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) PlayerPrefs.SetInt(kv[0], i);
+			else PlayerPrefs.SetString(kv[0], kv[1]);
+		}
 		Scenes.Register();
 		Host.LoadScene("2_Lobby");
 		Host.Run(2f);

@@ -7,7 +7,7 @@ public static class Program
 	{
 		string scene = "2_Lobby";
 		int seed = 1, width = 1080, height = 1920;
-		List<string> commands = new List<string>();
+		List<string> commands = new List<string>(), prefs = new List<string>();
 		for (int i = 0; i < args.Length; i++) {
 			if (args[i] == "--seed") seed = int.Parse(args[++i]);
 			else if (args[i] == "--screen") {
@@ -15,10 +15,11 @@ public static class Program
 				width = int.Parse(size[0]);
 				height = int.Parse(size[1]);
 			}
-			else if (i == 0 && Array.IndexOf(Game.SceneNames, args[i]) >= 0) scene = args[i];
+			else if (args[i] == "--pref") prefs.Add(args[++i]);
+			else if (i == 0 && args[i] == "StageTool") scene = args[i];
 			else commands.Add(args[i]);
 		}
-		Game.Start(scene, seed, width, height);
+		Game.Start(scene, seed, width, height, prefs.ToArray());
 		foreach (string command in commands) Game.Run(command);
 		return 0;
 	}

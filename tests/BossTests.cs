@@ -44,7 +44,7 @@ public class BossTests
 	public void WeakPointDamageLowersTheBossHpAndBelowAFifthStartsTheLastPhase ()
 	{
 		Game.Start();
-		Play.Do("call StageManager StartStage 1", "wait 2");
+		Play.FirstGame(); Play.Do("wait 2");
 		GameObject prefab = GameObject.Find("EnemyManager").GetComponent<EnemyManager>().eCreatorMiddleBoss.GetComponent<EnemyCreator>().enemyStatus[0].enemyObject;
 		Boss boss = ((GameObject)Object.Instantiate(prefab, new Vector3(30, 0, 50), Quaternion.identity)).GetComponent<Boss>();
 		Play.Do("wait 7");

@@ -8,7 +8,7 @@ public class EffectTests
 	public void EffectAndHelperScriptsWorkOnTheirObjects ()
 	{
 		Game.Start("2_Lobby", 1, 1080, 2400);
-		Play.Do("call StageManager StartStage 1", "wait 0.9");
+		Play.FirstGame(); Play.Do("wait 0.9");
 		Assert.True(GameObject.Find("popupTransition").GetComponent<Animation>().isPlaying);
 		Assert.True(Camera.main.fieldOfView > 60 + (2400f / 1080 - 1.778f) * 40);
 		Play.Do("wait 6");
@@ -58,7 +58,7 @@ public class EffectTests
 	public void BannerSpaceIsTakenFromTheWidgetsOnALowScreen ()
 	{
 		Game.Start();
-		Play.Do("call StageManager StartStage 1", "wait 1");
+		Play.FirstGame(); Play.Do("wait 1");
 		Assert.Equal(150, GameObject.Find("BottomBar").GetComponent<UISprite>().height);
 		Assert.Equal(1050, GameObject.Find("TopBar").transform.localPosition.y, 3);
 		Play.Do("wait 60");

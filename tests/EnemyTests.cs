@@ -23,7 +23,9 @@ public class EnemyTests
 		ProjectData.currentStage = 5;
 		ProjectData.fighterLevel[fighter - 1] = 2;
 		ProjectData.fighterSelect = fighter;
-		Play.Do("call StageManager StartStage " + stage, "wait 1");
+		if (stage == 1) Play.FirstGame();
+		else Play.Do("call StageManager StartStage " + stage);
+		Play.Do("wait 1");
 	}
 
 	[Fact]

@@ -12,7 +12,7 @@ public class InGameTests
 		Play.Do("call StageManager StartStage 9", "wait 1");
 		Assert.Equal("2_Lobby", Host.SceneName);
 
-		Play.Do("call StageManager StartStage 1", "wait 6");
+		Play.FirstGame(); Play.Do("wait 6");
 		Assert.Equal("3_inGame", Host.SceneName);
 		Assert.Equal("STAGE 1-1", Play.Text("UI Root/lbStageName"));
 		Assert.Contains(GameObject.FindGameObjectsWithTag("Enemy"), e => e.name == "enemyTracker(Clone)" && e.GetComponent<EnemyBase>().hp <= 100);
@@ -38,7 +38,7 @@ public class InGameTests
 	public void ThreeHitsEndInGameOverThenRestartAndLobby ()
 	{
 		Game.Start();
-		Play.Do("call StageManager StartStage 1", "wait 3");
+		Play.FirstGame(); Play.Do("wait 3");
 		for (int i = 0; i < 3; i++) { Play.Fighter().SendMessage("ApplyDamage", 100); Play.Do("wait 1.1"); }
 		Assert.Equal(0, ProjectData._fighterLife);
 		Assert.True(Play.Active("PopupGameOver"));
@@ -57,7 +57,7 @@ public class InGameTests
 	public void EscapePausesWithATipAndResumesAndHelpOpensAndCloses ()
 	{
 		Game.Start();
-		Play.Do("call StageManager StartStage 1", "wait 3", "key Escape");
+		Play.FirstGame(); Play.Do("wait 3", "key Escape");
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Play.Active("PopupPause"));
 		Transform pause = GameObject.Find("PopupPause").transform;
@@ -79,7 +79,7 @@ public class InGameTests
 	{
 		Game.Start();
 		ProjectData.wingmanLevel[0] = 5;
-		Play.Do("call StageManager StartStage 1", "wait 3");
+		Play.FirstGame(); Play.Do("wait 3");
 		Play.Fighter().SendMessage("ApplyDamage", 100);
 		GameObject[] wingmen = GameObject.FindGameObjectsWithTag("Player").Where(p => p.GetComponent<Wingman>() != null).ToArray();
 		Assert.Equal(4, wingmen.Length);
@@ -101,7 +101,7 @@ public class InGameTests
 	public void ScoreChallengeKeepsTheStarsCountedOnceAndTheBestRatio ()
 	{
 		Game.Start();
-		Play.Do("call StageManager StartStage 1", "wait 60", "call GameManager GotoLobbyNormalGame", "wait 3");
+		Play.FirstGame(); Play.Do("wait 60", "call GameManager GotoLobbyNormalGame", "wait 3");
 		string[] first = PlayerPrefs.GetString("STAGE 1-1").Split('&');
 		Assert.Equal(new[] { "1", "1", "1", "1" }, first.Skip(2).Take(4));
 		Assert.Equal(3, ProjectData.starSum);
@@ -121,7 +121,7 @@ public class InGameTests
 	public void BombGaugeFillsOnceAndTheBombEmptiesIt ()
 	{
 		Game.Start();
-		Play.Do("call StageManager StartStage 1", "wait 3");
+		Play.FirstGame(); Play.Do("wait 3");
 		PlayerController player = GameObject.Find("PlayerController").GetComponent<PlayerController>();
 		player.ChargeBomb(player.bombGaugeMax / 2);
 		Play.Do("call PlayerController UseBomb");

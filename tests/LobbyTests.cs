@@ -170,9 +170,12 @@ public class LobbyTests
 		Play.Do("call PurchasePanel(Clone) PurchaseProduct", "wait 0.5");
 		Assert.Equal(0, ProjectData.cashSum);
 		Application.internetReachability = NetworkReachability.NotReachable;
-		IAPManager.instanceIAPManager.SetPaid(true);
+		IAPManager.instanceIAPManager.paid = true;
 		Play.Do("call PurchasePanel(Clone) PurchaseProduct", "wait 0.5");
 		Assert.Equal(0, ProjectData.cashSum);
+		Assert.True(Play.Active("PopupNetworkNotReachable"));
+		Play.Do("wait 2");
+		Assert.False(Play.Active("PopupNetworkNotReachable"));
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Play.Do("call PurchasePanel(Clone) PurchaseProduct", "wait 0.5");
 		Assert.Equal(100, ProjectData.cashSum);

@@ -33,8 +33,7 @@ public class ModeTests
 	[Fact]
 	public void InfinityRelaysToTheNextFighterThenShowsTheResultAndSavesTheRecord ()
 	{
-		Game.Start();
-		ProjectData.fighterLevel[1] = 1;
+		Game.Start("2_Lobby", 1, 1080, 1920, "fighterLevel1=1");
 		Play.Do("call StageManager StartInfinityGame", "wait 20");
 		Assert.Equal("INFINITY GAME", Play.Text("UI Root/lbStageName"));
 		Assert.Equal(2, ProjectData.countInfinityMode);
@@ -65,7 +64,7 @@ public class ModeTests
 	public void RewardVideoDoublesTheGemsOnceAndTheLobbySavesThem ()
 	{
 		Game.Start();
-		Play.Do("call StageManager StartStage 1", "wait 60");
+		Play.FirstGame(); Play.Do("wait 60");
 		int gems = ProjectData.countGetGem;
 		Assert.True(gems > 0);
 		Play.Do("call GameManager WatchVideoRewardAd");
@@ -78,8 +77,7 @@ public class ModeTests
 	[Fact]
 	public void RelayRefusesADestroyedFighter ()
 	{
-		Game.Start();
-		ProjectData.fighterLevel[1] = 1;
+		Game.Start("2_Lobby", 1, 1080, 1920, "fighterLevel1=1");
 		Play.Do("call StageManager StartInfinityGame", "wait 3");
 		DestroyFighter();
 		InventoryButtons()[0].SendMessage("SelectWeapon");

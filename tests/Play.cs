@@ -16,6 +16,12 @@ static class Play
 		foreach (string c in commands) Game.Run(c);
 	}
 
+	// A new player's first StartStage 1 goes through the first tutorial, whose start button plays the stage.
+	public static void FirstGame ()
+	{
+		Do("call StageManager StartStage 1", "wait 1", "call TutorialFirst GotoStartGame");
+	}
+
 	public static bool Active (string name) { return GameObject.Find(name) != null; }
 
 	public static GameObject Fighter () { return GameObject.FindGameObjectsWithTag("Player").First(p => p.GetComponent<FighterMain>() != null); }

@@ -7,7 +7,8 @@ public class SceneTests
 	[Fact]
 	public void TutorialTabsSetTheirPagesSwipesPageAndEscapeGoesBack ()
 	{
-		Game.Start("Tutorial");
+		Game.Start();
+		Play.Do("call StageManager GotoTutorial", "wait 2");
 		Assert.Equal("1 / 5", Play.Text("PageControlGroup/lbPageNo"));
 		Play.Do("swipe 900 900 100 900", "swipe 900 900 100 900", "swipe 100 900 900 900");
 		Assert.Equal("2 / 5", Play.Text("PageControlGroup/lbPageNo"));
@@ -25,7 +26,8 @@ public class SceneTests
 	[Fact]
 	public void ASwipeShorterThanTheDragDistanceTurnsNoPage ()
 	{
-		Game.Start("Tutorial");
+		Game.Start();
+		Play.Do("call StageManager GotoTutorial", "wait 2");
 		Play.Do("swipe 600 900 350 900");
 		Assert.Equal("1 / 5", Play.Text("PageControlGroup/lbPageNo"));
 		Play.Do("swipe 600 900 300 900");
@@ -35,7 +37,9 @@ public class SceneTests
 	[Fact]
 	public void FirstTutorialShowsItemsOnPageFiveAndStartsTheGameFromTheLastPage ()
 	{
-		Game.Start("TutorialFirst");
+		Game.Start();
+		Play.Do("call StageManager StartStage 1", "wait 2");
+		Assert.Equal("TutorialFirst", Host.SceneName);
 		for (int i = 0; i < 4; i++) Play.Do("swipe 900 900 100 900");
 		Assert.Equal("5 / 6", Play.Text("lbPageNo"));
 		Assert.True(Play.Active("LabelItems"));
@@ -45,13 +49,15 @@ public class SceneTests
 		Assert.True(GameObject.Find("ButtonStart").GetComponent<UIButton>().isEnabled);
 		Play.Do("call TutorialFirst GotoStartGame", "wait 1");
 		Assert.Equal("3_inGame", Host.SceneName);
+		Assert.Equal(1, ProjectData.currentStatus);
 		Assert.Empty(Play.Errors());
 	}
 
 	[Fact]
 	public void MapLabelsByProgressPansAndATapSelectsAConstellation ()
 	{
-		Game.Start("Map");
+		Game.Start();
+		Play.Do("call StageManager GotoMap", "wait 2");
 		UILabel[] labels = Host.Objects().Where(g => g.name == "LabelName").Select(g => g.GetComponent<UILabel>()).ToArray();
 		Assert.Equal(new[] { "Aries", "Taurus", "Gemini" }, labels.Select(l => l.text));
 		Assert.Equal(new Color(1, 0.8f, 0.2f, 1), labels[0].color);
@@ -64,7 +70,8 @@ public class SceneTests
 		Play.Do("key Escape", "wait 1");
 		Assert.Equal("2_Lobby", Host.SceneName);
 
-		Game.Start("Map");
+		Game.Start();
+		Play.Do("call StageManager GotoMap", "wait 2");
 		Play.Do("call SpaceMapManager PressScreen", "mouse 540 960", "call SpaceMapManager ReleaseScreen", "wait 1");
 		Assert.Equal("2_Lobby", Host.SceneName);
 		Assert.Equal(1, ProjectData.selectConstellation);
@@ -74,7 +81,8 @@ public class SceneTests
 	[Fact]
 	public void ATapBesideAConstellationSelectsNothing ()
 	{
-		Game.Start("Map");
+		Game.Start();
+		Play.Do("call StageManager GotoMap", "wait 2");
 		Play.Do("call SpaceMapManager PressScreen", "mouse 1000 960", "call SpaceMapManager ReleaseScreen", "wait 1");
 		Assert.Equal("Map", Host.SceneName);
 		Assert.False(Play.Active("OutroPanel"));

@@ -17,9 +17,6 @@ public class StartTests
 		Assert.Equal("0", Play.Text("UI Root/Assets/lbGem"));
 		Assert.StartsWith("[ Day 1 ] 23:59:", Play.Text("UI Root/CountTimeReward"));
 		Assert.Equal("0/5", Play.Text("UI Root/PerfectGame/LabelProgress"));
-
-		Host.LoadScene("2_Lobby");
-		Host.Run(2);
 		Assert.StartsWith("19:5", Play.Text("UI Root/CountdownRandomRewardAd"));
 		Assert.Empty(Play.Errors());
 	}

@@ -39,6 +39,8 @@ public static partial class Scenes
 		stage.lbStar = Label(assets, "lbStar");
 		foreach (UILabel l in new[] { stage.lbCash, stage.lbGem, stage.lbFStone, stage.lbWStone }) Tween<TweenScale>(l.gameObject, 0.3f).from = Vector3.one * 1.3f;
 		stage.buttonAchievement = Button(root, "ButtonAchievement").gameObject;
+		stage.popupNetworkNotReachable = Popup("PopupNetworkNotReachable", root);
+		stage.popupNetworkNotReachable.SetActive(false);
 		GameObject aries = Obj("Con_Aries", root);
 		for (int i = 1; i <= 5; i++) Button(aries, "stage" + i, i * 100);
 		stage.constellation = new StageConsteletion[] {

@@ -1,19 +1,19 @@
 // Stand-in for the in-app purchase plug-in's manager. No store is reached: every purchase answers unpaid
-// (FailedPurchase to the purchase manager). Only a test's own call to SetPaid switches it to answer paid.
+// (FailedPurchase to the purchase manager). Only a test's own code can set paid, which no message reaches.
 using UnityEngine;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
 
 public class IAPManager : MonoBehaviour
 {
 	public static IAPManager instanceIAPManager;
 	public GameObject purchaseManager;
-	bool paid;
+	internal bool paid;
 
 	void Awake ()
 	{
 		instanceIAPManager = this;
 	}
-
-	public void SetPaid (bool value) { paid = value; }
 
 	void SendProductId (string id)
 	{

@@ -7,6 +7,7 @@ public class StageManager : MonoBehaviour {
 
 	public GameObject popupCollider;
 	public GameObject popupDetailStage;
+	public GameObject popupNetworkNotReachable;
 	public GameObject rewardManager;
 	public GameObject transitionManager;
 	public GameObject buttonAchievement;
@@ -63,8 +64,8 @@ public class StageManager : MonoBehaviour {
 		}
 		LoadSecure("connectTime", DateTime.Now.ToBinary().ToString());
 		LoadSecure("connectDay", "1");
-		LoadSecure("dateRandomReward", "0");
-		LoadSecure("timeRandomReward", "0");
+		LoadSecure("dateRandomReward", DateTime.Now.ToBinary().ToString());
+		LoadSecure("timeRandomReward", DateTime.Now.ToBinary().ToString());
 		LoadSecure("countRandomReward", "0");
 		LoadSecure("timeMeteorReward", "0");
 
@@ -257,6 +258,10 @@ public class StageManager : MonoBehaviour {
 			ProjectData.beforeScore = Convert.ToUInt32(record[1]);
 			ProjectData.beforeDestroyRatio = record[6];
 		}
+		if(data == string.Empty && ProjectData.selectConstellation == 1 && stageNo == 1){
+			ChangeScene("gameStart", "LoadTutorialFirst");
+			return;
+		}
 		GameStart();
 	}
 
@@ -277,13 +282,47 @@ public class StageManager : MonoBehaviour {
 	}
 
 	void GameStart () {
-		SoundManager.instanceSoundManager.SendMessage("UiSoundChangeScene", "gameStart");
+		ChangeScene("gameStart", "LoadGame");
+	}
+
+	public void GotoMap () {
+		ChangeScene("map", "LoadMap");
+	}
+
+	public void GotoTutorial () {
+		ChangeScene("gameStart", "LoadTutorial");
+	}
+
+	void ChangeScene (string sound, string load) {
+		SoundManager.instanceSoundManager.SendMessage("UiSoundChangeScene", sound);
 		transitionManager.SendMessage("popupClose", 0f, SendMessageOptions.DontRequireReceiver);
-		Invoke("LoadGame", 0.5f);
+		Invoke(load, 0.5f);
 	}
 
 	void LoadGame () {
 		Application.LoadLevel("3_inGame");
+	}
+
+	void LoadTutorialFirst () {
+		Application.LoadLevel("TutorialFirst");
+	}
+
+	void LoadMap () {
+		Application.LoadLevel("Map");
+	}
+
+	void LoadTutorial () {
+		Application.LoadLevel("Tutorial");
+	}
+
+	void NetworkNotReachable () {
+		popupNetworkNotReachable.SetActive(true);
+		popupNetworkNotReachable.SendMessage("ReplayTween", SendMessageOptions.DontRequireReceiver);
+		Invoke("ClosePopupNetwork", 2f);
+	}
+
+	void ClosePopupNetwork () {
+		popupNetworkNotReachable.SendMessage("ReverseTween", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void WatchVideoRewardAd () {
