@@ -118,6 +118,20 @@ public class InGameTests
 	}
 
 	[Fact]
+	public void WithSoundOffTheGameIsSilent ()
+	{
+		Game.Start();
+		Play.Do("call SetupOptions SoundOff");
+		Play.FirstGame(); Play.Do("wait 3");
+		foreach (int item in new[] { 1, 2, 5, 7 }) GameObject.Find("PlayerController").SendMessage("GetItem", item);
+		Play.Do("call PlayerController UseBomb", "wait 0.2", "call shield(Clone) ApplyDamage 100");
+		GameObject.FindGameObjectsWithTag("Player").First(p => p.GetComponent<Wingman>() != null).SendMessage("ApplyDamage", 100);
+		Play.Fighter().SendMessage("ApplyDamage", 100);
+		SoundManager s = SoundManager.instanceSoundManager;
+		Assert.DoesNotContain(new[] { s.getItem, s.getItemGem, s.weaponAudio, s.weaponBomb, s.hitShield, s.destroywingman, s.hitFighter, s.bulletAudio }, a => a.isPlaying);
+	}
+
+	[Fact]
 	public void BombGaugeFillsOnceAndTheBombEmptiesIt ()
 	{
 		Game.Start();

@@ -34,7 +34,13 @@ public class ModeTests
 	public void InfinityRelaysToTheNextFighterThenShowsTheResultAndSavesTheRecord ()
 	{
 		Game.Start("2_Lobby", 1, 1080, 1920, "fighterLevel1=1");
-		Play.Do("call StageManager StartInfinityGame", "wait 20");
+		Play.Do("call StageManager StartInfinityGame", "wait 5", "call EnemyManager CreateStone", "wait 1");
+		GameObject stone = Host.Objects().First(g => g.name.EndsWith("Stone(Clone)"));
+		GameObject.Find("PlayerController").SendMessage("GetItem", 6);
+		Play.Fighter().transform.position = new Vector3(stone.transform.position.x, 0, 40);
+		Play.Do("wait 5");
+		Play.Fighter().transform.position = new Vector3(0, 0, 5);
+		Play.Do("wait 9");
 		Assert.Equal("INFINITY GAME", Play.Text("UI Root/lbStageName"));
 		Assert.Equal(2, ProjectData.countInfinityMode);
 		DestroyFighter();
@@ -55,7 +61,9 @@ public class ModeTests
 		Assert.Equal(score, Play.Text("UI Root/PopupGameClearInfinityAndBonus/InfinityMode/lbBeforeScoreInfinity"));
 		Assert.Equal(score.Replace(",", ""), Play.Secure("highScoreInfinity"));
 		Assert.Matches("^00:[0-9]{2}$", Play.Text("UI Root/PopupGameClearInfinityAndBonus/InfinityMode/lbPlaytime"));
+		Assert.Equal("1", Play.Text("UI Root/PopupGameClearInfinityAndBonus/InfinityMode/Label_GetFighterStone"));
 		Play.Do("call GameManager GotoLobby", "wait 2");
+		Assert.Equal("1", Play.Text("UI Root/Assets/lbFStone"));
 		Assert.Equal(2, PlayerPrefs.GetInt("countInfinityMode"));
 		Assert.Empty(Play.Errors());
 	}

@@ -214,7 +214,7 @@ public static partial class Scenes
 		finalCreator.GetComponent<EnemyCreator>().tempBossHp = 1500;
 		finalCreator.GetComponent<EnemyCreator>().tempBossBombDamage = 500;
 		m.eCreatorBoss = finalCreator;
-		m.eCreatorItem = Creator("eCreatorItem", (GemEnemy(), 1f), (ItemPrefab("itemFighterStone", 9), 1f), (ItemPrefab("itemWingmanStone", 10), 1f), (ItemPrefab("itemCashMob", 11, 12), 1f));
+		m.eCreatorItem = Creator("eCreatorItem", (GemEnemy(), 1f), (ItemPrefab("itemFighterStone", 9, -6), 1f), (ItemPrefab("itemWingmanStone", 10, -6), 1f), (ItemPrefab("itemCashMob", 11, -12), 1f));
 		m.eCreatorItemBonus = BonusCreator();
 		return g;
 	}

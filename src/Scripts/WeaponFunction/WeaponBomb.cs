@@ -10,7 +10,9 @@ public class WeaponBomb : MonoBehaviour
 	{
 		AudioSource bombAudio = SoundManager.instanceSoundManager.weaponBomb;
 		bombAudio.clip = fullPower ? SoundManager.instanceSoundManager.weaponBombFullPowerClip : SoundManager.instanceSoundManager.weaponBombSmallClip;
-		bombAudio.Play();
+		if(ProjectData.optionSound == 1){
+			bombAudio.Play();
+		}
 		Destroy(gameObject, destroyTime);
 	}
 

@@ -12,9 +12,9 @@ public class WeaponDefensiveShield : MonoBehaviour
 		}
 		hp--;
 		if(hp > 0){
-			SoundManager.instanceSoundManager.hitShield.Play();
+			if(ProjectData.optionSound == 1) SoundManager.instanceSoundManager.hitShield.Play();
 		}else{
-			SoundManager.instanceSoundManager.destoryShield.Play();
+			if(ProjectData.optionSound == 1) SoundManager.instanceSoundManager.destoryShield.Play();
 			Destroy(gameObject);
 		}
 	}

@@ -47,7 +47,9 @@ public class Wingman : MonoBehaviour
 		for(int i = 0 ; i < bullet.Length ; i++){
 			if(bullet[i]) bullet[i].GetComponent<BulletObjectFull>().DestroyBullet();
 		}
-		SoundManager.instanceSoundManager.destroywingman.Play();
+		if(ProjectData.optionSound == 1){
+			SoundManager.instanceSoundManager.destroywingman.Play();
+		}
 		Destroy(gameObject);
 		playerController.SendMessage("DestroyWingman", gameObject);
 	}

@@ -136,12 +136,12 @@ public class PlayerController : MonoBehaviour {
 			return;
 		}
 		ProjectData._fighterLife--;
-		SoundManager.instanceSoundManager.hitFighter.Play();
+		PlaySound(SoundManager.instanceSoundManager.hitFighter);
 		if(ProjectData._fighterLife > 0){
 			return;
 		}
 		ProjectData.destoriedFighter++;
-		SoundManager.instanceSoundManager.destroyFighter.Play();
+		PlaySound(SoundManager.instanceSoundManager.destroyFighter);
 		if(explosionFighter){
 			Instantiate(explosionFighter, fighterObject.transform.position, Quaternion.identity);
 		}
@@ -180,11 +180,11 @@ public class PlayerController : MonoBehaviour {
 	void GetItem (int type) {
 		if(type == 5){
 			ProjectData.countGetGem++;
-			SoundManager.instanceSoundManager.getItemGem.Play();
+			PlaySound(SoundManager.instanceSoundManager.getItemGem);
 			return;
 		}
 		ProjectData.countGetItem++;
-		SoundManager.instanceSoundManager.getItem.Play();
+		PlaySound(SoundManager.instanceSoundManager.getItem);
 		switch(type){
 			case 1:
 				StartWeapon();
@@ -265,7 +265,13 @@ public class PlayerController : MonoBehaviour {
 		}
 		missile.SendMessage("LockOnTargetStart", pos + new Vector3(Random.Range(-15f, 15f), 0, 8), SendMessageOptions.DontRequireReceiver);
 		missile.SendMessage("LockOnTargetEnd", targetPos, SendMessageOptions.DontRequireReceiver);
-		SoundManager.instanceSoundManager.weaponAudio.Play();
+		PlaySound(SoundManager.instanceSoundManager.weaponAudio);
+	}
+
+	void PlaySound (AudioSource sound) {
+		if(ProjectData.optionSound == 1){
+			sound.Play();
+		}
 	}
 
 	void StopWeapon () {
