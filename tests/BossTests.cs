@@ -18,6 +18,8 @@ public class BossTests
 			lowestHp = Mathf.Min(lowestHp, boss.GetComponent<Boss>().progressHp.transform.localScale.y);
 			phase |= boss.transform.Find("effectPhaseMode").gameObject.activeSelf;
 			marks |= Host.Objects().Any(g => g.name == "weakPointMark(Clone)" && g.GetComponent<TrackingPosition>().refTransform != null);
+			GameObject weak = boss.GetComponent<Boss>().weakPoint.FirstOrDefault(w => w != null);
+			if (weak != null) Play.Fighter().transform.position = new Vector3(weak.transform.position.x, 0, 5);
 		});
 		Assert.True(Play.Active("PopupAppearBoss"));
 		Assert.True(marks);

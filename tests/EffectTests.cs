@@ -8,9 +8,10 @@ public class EffectTests
 	public void EffectAndHelperScriptsWorkOnTheirObjects ()
 	{
 		Game.Start("2_Lobby", 1, 1080, 2400);
+		Assert.Equal(60 + (2400f / 1080 - 1.778f) * 24, Camera.main.fieldOfView, 3);
 		Play.FirstGame(); Play.Do("wait 0.9");
 		Assert.True(GameObject.Find("popupTransition").GetComponent<Animation>().isPlaying);
-		Assert.True(Camera.main.fieldOfView > 60 + (2400f / 1080 - 1.778f) * 40);
+		Assert.Equal(60 + (2400f / 1080 - 1.778f) * 26, Camera.main.fieldOfView, 3);
 		Play.Do("wait 6");
 
 		GameObject explosion = Host.Objects().First(g => g.name == "explosion(Clone)");
@@ -46,9 +47,6 @@ public class EffectTests
 		int marks = Host.Objects().Count(g => g.name == "weakPointMark(Clone)");
 		body.SendMessage("ApplyDamage", 100);
 		Assert.Equal(marks + 3, Host.Objects().Count(g => g.name == "weakPointMark(Clone)"));
-		GameObject core = ((GameObject)Object.Instantiate(enemies.eCreatorBoss.GetComponent<EnemyCreator>().enemyStatus[0].enemyObject)).transform.Find("pivot/core").gameObject;
-		core.SendMessage("OnTriggerEnter", Play.Fighter().GetComponent<SphereCollider>());
-		Assert.Equal(2, ProjectData._fighterLife);
 
 		UISprite bar = GameObject.Find("BottomBar").GetComponent<UISprite>();
 		Assert.Equal(300, bar.height);

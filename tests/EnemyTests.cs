@@ -87,6 +87,21 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void TheShieldTakesARamAndDestroysTheEnemy ()
+	{
+		StartStage(1);
+		Play.Do("wait 4");
+		GameObject fighter = Play.Fighter();
+		fighter.SendMessage("GetItem", 2);
+		GameObject ram = Spawn("eCreatorTracker", 1, fighter.transform.position.x, fighter.transform.position.z + 16);
+		ram.GetComponent<EnemyBase>().hp = 100000;
+		Play.Do("wait 4");
+		Assert.True(ram == null);
+		Assert.Equal(3, ProjectData._fighterLife);
+		Assert.Equal(2, fighter.transform.Find("shield(Clone)").GetComponent<WeaponDefensiveShield>().hp);
+	}
+
+	[Fact]
 	public void EachFighterLevelsItsBulletAndItsBulletFunctionHits ()
 	{
 		StartStage(1, 2);

@@ -103,7 +103,6 @@ public static partial class Scenes
 		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
 		cam.AddComponent<Camera>();
 		cam.AddComponent<UnityStandardAssets.ImageEffects.Bloom>();
-		cam.AddComponent<CameraPovForScreenRatio>().mainCamera = cam.GetComponent<Camera>();
 		Obj("FpsCheck").AddComponent<FpsCheck>();
 		UISprite bar = Sprite(root, "BottomBar");
 		bar.height = 300;
@@ -319,13 +318,6 @@ public static partial class Scenes
 		turn.eventReceiver = g;
 		turn.from = new Vector3(0, 90, 0);
 		turn.enabled = true;
-		GameObject core = Obj("core", f.pivot);
-		core.layer = EnemyLayer;
-		core.AddComponent<SphereCollider>().radius = 6;
-		CollSendMessage ram = core.AddComponent<CollSendMessage>();
-		ram.collTag = "Player";
-		ram.eventName = "ApplyDamage";
-		ram.sendValueInt = 100;
 		f.parts = new GameObject[4];
 		for (int i = 0; i < 4; i++) {
 			GameObject part = BossBody("part" + i, bullet, 2, 0, i % 2 == 0);
@@ -468,6 +460,9 @@ public static partial class Scenes
 		p.wingmanPosition = new[] { new Vector3(-5, 0, -2), new Vector3(5, 0, -2), new Vector3(-9, 0, -4), new Vector3(9, 0, -4) };
 		GameObject shield = Body("shield", "Player", PlayerLayer, 3f);
 		shield.AddComponent<WeaponDefensiveShield>();
+		CollSendMessage shieldHit = shield.AddComponent<CollSendMessage>();
+		shieldHit.collTag = "Enemy";
+		shieldHit.eventName = "ApplyDamageBomb";
 		p.shieldObject = shield;
 		GameObject bomb = Body("weaponBomb", "Untagged", PlayerBulletLayer, 60f);
 		bomb.AddComponent<WeaponBomb>();

@@ -23,6 +23,9 @@ public static partial class Scenes
 		AdMobObject();
 		GameObject root = Obj("UI Root");
 		GameObject transition = TransitionObject(root);
+		GameObject cam = Obj("MainCamera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<CameraPovForScreenRatio>().mainCamera = cam.AddComponent<Camera>();
 		GameObject language = Obj("LanguageManager");
 		GameObject collider = Obj("PopupCollider", root);
 
