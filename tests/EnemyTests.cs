@@ -137,10 +137,22 @@ public class EnemyTests
 		GameObject ring = Spawn("eCreatorUnique", 1, -30, 30);
 		Host.Step();
 		ring.GetComponent<EnemyBase>().ApplyDamage(1000);
+		GameObject gemCarrier = Spawn("eCreatorItem", 0, 0, 40);
+		Host.Step();
+		gemCarrier.GetComponent<EnemyBase>().ApplyDamage(1000);
 		Host.Step();
 		Assert.Equal(before + 2, ProjectData.destroiedEnemy);
 		Assert.Equal(2, Host.Objects().Count(g => g.name == "enemyCloneRing(Clone)(Clone)"));
 		Assert.False(small);
+	}
+
+	[Fact]
+	public void EnemyHpRisesByStage ()
+	{
+		StartStage(3);
+		while (GameObject.Find("enemyShooter(Clone)") == null) Play.Do("wait 0.1");
+		Host.Step();
+		Assert.Equal(318, GameObject.Find("enemyShooter(Clone)").GetComponent<EnemyBase>().hp);
 	}
 
 	[Fact]

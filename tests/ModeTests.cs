@@ -58,6 +58,8 @@ public class ModeTests
 		Play.Do("wait 3");
 		Assert.True(Play.Active("PopupGameClearInfinityAndBonus"));
 		string score = Play.Text("UI Root/PopupGameClearInfinityAndBonus/Label_Score");
+		Play.Do("wait 10");
+		Assert.Equal(score, Play.Text("UI Root/scoreLabel"));
 		Assert.Equal(score, Play.Text("UI Root/PopupGameClearInfinityAndBonus/InfinityMode/lbBeforeScoreInfinity"));
 		Assert.Equal(score.Replace(",", ""), Play.Secure("highScoreInfinity"));
 		Assert.Matches("^00:[0-9]{2}$", Play.Text("UI Root/PopupGameClearInfinityAndBonus/InfinityMode/lbPlaytime"));

@@ -12,6 +12,10 @@ public class EnemyBase : MonoBehaviour {
 	public int soundDestroy;
 	private bool destroyed = false;
 
+	void Start () {
+		hp += (int)(hp * ProjectData.ratioEnemyHpWithStage);
+	}
+
 	public void ApplyDamage (int n) {
 		if(invicible || destroyed){
 			return;
@@ -36,7 +40,8 @@ public class EnemyBase : MonoBehaviour {
 		gameObject.SendMessage("DestoryObject", SendMessageOptions.DontRequireReceiver);
 		// EnemyCloneRing counts and destroys itself in its own DestoryObject
 		if(GetComponent<EnemyCloneRing>() == null){
-			GameManager.instanceGameManager.CountDestoryEnemy(1);
+			// the gem carrier comes with the stage's items, which the enemy sum leaves out
+			if(GetComponent<EnemyGem>() == null) GameManager.instanceGameManager.CountDestoryEnemy(1);
 			Destroy(gameObject);
 		}
 	}

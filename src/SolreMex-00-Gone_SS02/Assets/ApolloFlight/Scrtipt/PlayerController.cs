@@ -151,6 +151,7 @@ public class PlayerController : MonoBehaviour {
 		if(ProjectData.currentStatus == 4 && destroyedFighter < OwnedFighter()){
 			GameManager.instanceGameManager.SendMessage("ReadyRelayGame");
 		}else{
+			StopFire();
 			GameManager.instanceGameManager.SendMessage("GameOverStart");
 		}
 	}
