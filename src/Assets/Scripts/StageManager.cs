@@ -21,6 +21,7 @@ public class StageManager : MonoBehaviour {
 	public int amountWingman = 4;
 	public int[] amountWingmanByLevel = new int[] { 0, 2, 2, 3, 3, 4 };
 	public int amountInfinityMode = 3;
+	private string nextScene;
 
 	private static string[] language = { "English", "Korean", "ChineseSimplified", "ChineseTraditional", "Japanese", "Spanish", "Russian", "Portuguese", "Turkish", "Thai", "Vietnamese" };
 
@@ -259,7 +260,7 @@ public class StageManager : MonoBehaviour {
 			ProjectData.beforeDestroyRatio = record[6];
 		}
 		if(data == string.Empty && ProjectData.selectConstellation == 1 && stageNo == 1){
-			ChangeScene("gameStart", "LoadTutorialFirst");
+			ChangeScene("gameStart", "TutorialFirst");
 			return;
 		}
 		GameStart();
@@ -282,37 +283,26 @@ public class StageManager : MonoBehaviour {
 	}
 
 	void GameStart () {
-		ChangeScene("gameStart", "LoadGame");
+		ChangeScene("gameStart", "3_inGame");
 	}
 
 	public void GotoMap () {
-		ChangeScene("map", "LoadMap");
+		ChangeScene("map", "Map");
 	}
 
 	public void GotoTutorial () {
-		ChangeScene("gameStart", "LoadTutorial");
+		ChangeScene("gameStart", "Tutorial");
 	}
 
-	void ChangeScene (string sound, string load) {
+	void ChangeScene (string sound, string scene) {
 		SoundManager.instanceSoundManager.SendMessage("UiSoundChangeScene", sound);
 		transitionManager.SendMessage("popupClose", 0f, SendMessageOptions.DontRequireReceiver);
-		Invoke(load, 0.5f);
+		nextScene = scene;
+		Invoke("LoadScene", 0.5f);
 	}
 
-	void LoadGame () {
-		Application.LoadLevel("3_inGame");
-	}
-
-	void LoadTutorialFirst () {
-		Application.LoadLevel("TutorialFirst");
-	}
-
-	void LoadMap () {
-		Application.LoadLevel("Map");
-	}
-
-	void LoadTutorial () {
-		Application.LoadLevel("Tutorial");
+	void LoadScene () {
+		Application.LoadLevel(nextScene);
 	}
 
 	void NetworkNotReachable () {
