@@ -26,8 +26,8 @@ public static class Game
 		UnityEngine.Random.InitState(seed);
 		foreach (string pref in prefs) {
 			string[] kv = pref.Split('=', 2);
-			int i;
-			if (int.TryParse(kv[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) PlayerPrefs.SetInt(kv[0], i);
+			object value = Argument(kv[1]);
+			if (value is int) PlayerPrefs.SetInt(kv[0], (int)value);
 			else PlayerPrefs.SetString(kv[0], kv[1]);
 		}
 		Scenes.Register();
