@@ -55,7 +55,8 @@ public static class Game
 		switch (w[0]) {
 			case "wait": Host.Run(F(w[1])); return null;
 			case "call": {
-				GameObject target = GameObject.Find(w[1]);
+				string[] name = w[1].Split('#');
+				GameObject target = Host.Objects().Where(g => g.name == name[0] && g.activeInHierarchy).ElementAtOrDefault(name.Length > 1 ? int.Parse(name[1]) - 1 : 0);
 				if (target == null) { Debug.LogError("No active object " + w[1]); return null; }
 				target.SendMessage(w[2], w.Length > 3 ? Argument(string.Join(" ", w.Skip(3))) : null);
 				Host.Step();

@@ -75,8 +75,7 @@ public class LobbyTests
 		Play.Do("call RewardPanel(Clone) GetReward", "wait 0.5");
 		Assert.Equal(100, ProjectData.gemSum);
 
-		GameObject repeat = Panels().First(p => p.transform.Find("LabelName").GetComponent<UILabel>().text == "Gem Acquire");
-		repeat.SendMessage("GetReward");
+		Play.Do("call RewardPanel(Clone)#9 GetReward");
 		Assert.Equal("rr&0&1&50", Play.Secure("rr0"));
 		Assert.Equal(150, ProjectData.gemSum);
 		Assert.Empty(Play.Errors());
@@ -182,8 +181,7 @@ public class LobbyTests
 
 		Play.Do("call PurchaseManager PopupOpenPurchaseStone", "wait 0.5");
 		Assert.Equal(new[] { "50", "80", "3500", "5900" }, Host.Objects().Where(g => g.name == "LabelPrice" && g.activeInHierarchy).Select(g => g.GetComponent<UILabel>().text));
-		Play.Do("call PurchasePanel(Clone) PurchaseProduct", "wait 0.5");
-		Host.Objects().Where(g => g.name == "PurchasePanel(Clone)").ElementAt(1).SendMessage("PurchaseProduct");
+		Play.Do("call PurchasePanel(Clone) PurchaseProduct", "wait 0.5", "call PurchasePanel(Clone)#2 PurchaseProduct");
 		Assert.Equal(0, ProjectData.fStoneSum);
 		Assert.Equal(10, ProjectData.wStoneSum);
 		Assert.Equal(50, ProjectData.cashSum);

@@ -4,12 +4,6 @@ using Xunit;
 
 public class ModeTests
 {
-	static GameObject[] InventoryButtons ()
-	{
-		Transform grid = GameObject.Find("PopupSelectFighter").transform.Find("Grid");
-		return Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject).Where(g => g.name == "InventoryFighter(Clone)").ToArray();
-	}
-
 	static void DestroyFighter ()
 	{
 		for (int i = 0; i < 3; i++) { Play.Fighter().SendMessage("ApplyDamage", 100); Play.Do("wait 1.1"); }
@@ -47,8 +41,7 @@ public class ModeTests
 		Assert.True(Play.Active("PopupSelectFighter"));
 		Assert.True(Time.timeScale < 1);
 
-		InventoryButtons()[1].SendMessage("SelectWeapon");
-		Play.Do("call GameManager StartRelayGame", "wait 1");
+		Play.Do("call InventoryFighter(Clone)#2 SelectWeapon", "call GameManager StartRelayGame", "wait 1");
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(2, ProjectData.fighterSelect);
 		Assert.Equal("fighter2(Clone)", Play.Fighter().name);
@@ -90,8 +83,7 @@ public class ModeTests
 		Game.Start("2_Lobby", 1, 1080, 1920, "fighterLevel1=1");
 		Play.Do("call StageManager StartInfinityGame", "wait 3");
 		DestroyFighter();
-		InventoryButtons()[0].SendMessage("SelectWeapon");
-		Play.Do("call GameManager StartRelayGame");
+		Play.Do("call InventoryFighter(Clone) SelectWeapon", "call GameManager StartRelayGame");
 		Assert.True(Time.timeScale < 1);
 		Assert.True(GameObject.FindGameObjectsWithTag("Player").All(p => p.GetComponent<FighterMain>() == null));
 	}
