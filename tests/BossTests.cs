@@ -49,7 +49,11 @@ public class BossTests
 		Play.FirstGame(); Play.Do("wait 2");
 		GameObject prefab = GameObject.Find("EnemyManager").GetComponent<EnemyManager>().eCreatorMiddleBoss.GetComponent<EnemyCreator>().enemyStatus[0].enemyObject;
 		Boss boss = ((GameObject)Object.Instantiate(prefab, new Vector3(30, 0, 50), Quaternion.identity)).GetComponent<Boss>();
+		Play.Fighter().transform.position = new Vector3(-25, 0, 5);
 		Play.Do("wait 7");
+		for (int i = 0; i < 16 * 60 && !boss.transform.Find("effectPhaseMode").gameObject.activeSelf; i++) Host.Step();
+		Assert.True(boss.transform.Find("effectPhaseMode").gameObject.activeSelf);
+		Play.Do("wait 10.1");
 		BossWeakPoint[] weak = boss.weakPoint.Select(w => w.GetComponent<BossWeakPoint>()).ToArray();
 		weak[0].ApplyDamage(500);
 		Assert.Equal(1 - 500f / 3000, boss.progressHp.transform.localScale.y, 3);
@@ -61,5 +65,11 @@ public class BossTests
 		weak[2].ApplyDamage(500);
 		Assert.True(boss.transform.Find("effectPhaseMode").gameObject.activeSelf);
 		Assert.Equal(new Color(0.94f, 0.39f, 0.9f, 1), boss.materialBoss.color);
+
+		weak[0].ApplyDamageBomb();
+		weak[0].ApplyDamageBomb();
+		weak[1].ApplyDamageBomb();
+		Host.Step();
+		Assert.True(boss);
 	}
 }

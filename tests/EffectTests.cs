@@ -41,6 +41,10 @@ public class EffectTests
 		Object.Instantiate(player.enemyClear);
 		Play.Do("wait 0.1");
 		Assert.False(straight);
+		GameObject fighter = Play.Fighter();
+		GameObject.Find("edge").SendMessage("OnTriggerEnter", fighter.GetComponent<SphereCollider>());
+		Play.Do("wait 0.1");
+		Assert.True(fighter);
 
 		GameObject body = ((GameObject)Object.Instantiate(boss.gameObject, new Vector3(25, 0, 40), Quaternion.identity)).transform.Find("body").gameObject;
 		Play.Do("wait 0.1");

@@ -153,6 +153,11 @@ public class EnemyTests
 		while (GameObject.Find("enemyShooter(Clone)") == null) Play.Do("wait 0.1");
 		Host.Step();
 		Assert.Equal(318, GameObject.Find("enemyShooter(Clone)").GetComponent<EnemyBase>().hp);
+
+		Spawn("eCreatorFighter", 1, 0, 50);
+		GameObject rhombus = Spawn("eCreatorBomb", 0, 0, 50);
+		Play.Do("wait 0.2");
+		Assert.All(Host.Objects().Where(g => g.name == "enemyStraight(Clone)").Concat(rhombus.GetComponent<EnemyRhombusGroup>().enemy), e => Assert.True(e.GetComponent<EnemyBase>().hp > 0));
 	}
 
 	[Fact]
@@ -179,9 +184,12 @@ public class EnemyTests
 		EnemyBase guarded = Spawn("eCreatorUnique", 1, -30, 30).GetComponent<EnemyBase>();
 		guarded.invicible = true;
 		bullet.gameObject.SetActive(true);
+		bullet.transform.position = open.transform.position - new Vector3(3, 0, 0);
+		bullet.transform.rotation = Quaternion.Euler(0, 90, 0);
 		bullet.SendMessage("OnTriggerEnter", open.GetComponent<SphereCollider>());
 		Assert.True(bullet.gameObject.activeSelf);
 		Assert.True(open.hp < 300);
+		Assert.True((bullet.transform.rotation * bullet.direction).x < -0.99f);
 		bullet.SendMessage("OnTriggerEnter", guarded.GetComponent<SphereCollider>());
 		Assert.False(bullet.gameObject.activeSelf);
 		Assert.Equal(300, guarded.hp);

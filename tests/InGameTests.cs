@@ -78,6 +78,7 @@ public class InGameTests
 	public void LostLifeAndThreeLostWingmenLeaveOnlyTheDestroyStarAndAllDestroyedGivesTheGift ()
 	{
 		Game.Start();
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		ProjectData.wingmanLevel[0] = 5;
 		Play.FirstGame(); Play.Do("wait 3");
 		Play.Fighter().SendMessage("ApplyDamage", 100);

@@ -137,6 +137,11 @@ public class LobbyTests
 		SetSecure("timeRandomReward", Ago(TimeSpan.FromMinutes(21)));
 		Reload();
 		Assert.False(GameObject.Find("ButtonRandomRewardAd").GetComponent<UIButton>().isEnabled);
+
+		SetSecure("dateRandomReward", Ago(TimeSpan.FromDays(3)));
+		Reload();
+		Assert.Equal("0", Play.Secure("countRandomReward"));
+		Assert.StartsWith("19:5", Play.Text("UI Root/CountdownRandomRewardAd"));
 	}
 
 	[Fact]

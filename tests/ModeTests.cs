@@ -13,7 +13,12 @@ public class ModeTests
 	public void BonusStageEndsWithGemsGotOfTotalAndSavesThem ()
 	{
 		Game.Start();
-		Play.Do("call StageManager StartBonusStage", "wait 40");
+		Play.Do("call StageManager StartBonusStage", "wait 5");
+		GameObject gem = Host.Objects().Last(g => g.name == "itemBonusGem(Clone)");
+		float z = gem.transform.position.z;
+		Play.Do("wait 0.5");
+		Assert.Equal(z - 25 * 0.5f, gem.transform.position.z, 1);
+		Play.Do("wait 34.5");
 		Assert.Equal("BONUS STAGE", Play.Text("UI Root/lbStageName"));
 		Assert.True(Play.Active("PopupGameClearInfinityAndBonus"));
 		string got = ProjectData.countGetGem.ToString();

@@ -124,7 +124,7 @@ public static partial class Scenes
 			GameObject g = Obj("edge", edges, e.Item1, 0, e.Item2);
 			g.layer = EdgeLayer;
 			g.AddComponent<BoxCollider>().size = new Vector3(e.Item3, 20, e.Item4);
-			g.AddComponent<DestoryCollObject>();
+			foreach (string tag in new[] { "Enemy", "Item", "Untagged" }) g.AddComponent<DestoryCollObject>().tagName = tag;
 		}
 	}
 

@@ -94,6 +94,7 @@ public class Boss : MonoBehaviour {
 			materialBoss.SetColor("_TintColor", colorNormal);
 		}
 		else{materialBoss.color = colorNormal;}
+		effectPhaseMode.SetActive(false);
 		float wait = Random.Range(7f, 15f);
 		Invoke("StartPhaseMode", wait);
 	}

@@ -460,13 +460,14 @@ public class RewardManager : MonoBehaviour
         CancelInvoke("CountRandomRewardAd");
         InvokeRepeating("CountRandomRewardAd", 1f, 1f);
         
-        if(totalday > 1)
+        if(totalday >= 1)
         {
             SetData("dateRandomReward", currentDate.ToBinary().ToString());
             SetData("timeRandomReward", currentDate.ToBinary().ToString());
             SetData("countRandomReward", "0");
             CancelInvoke("CountRandomRewardAd");
             countdownRandomRewardAd.text = string.Empty;
+            CheckRandomRewardAd();
         }
         else
         {

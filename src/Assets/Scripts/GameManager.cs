@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 using System;
+using System.Globalization;
 public class GameManager : MonoBehaviour
 {
 
@@ -513,7 +514,7 @@ public class GameManager : MonoBehaviour
             return;
         }
         toValueDestroyEnemy = (ProjectData.destroiedEnemy * 100f) / enemySum;
-        stringDestroyRatio = toValueDestroyEnemy.ToString("n1");
+        stringDestroyRatio = toValueDestroyEnemy.ToString("n1", CultureInfo.InvariantCulture);
         if (toValueDestroyEnemy < 70)
         {
             statusStar.transform.localScale = Vector3.zero;
@@ -761,14 +762,14 @@ public class GameManager : MonoBehaviour
                         {
                             getStar = beforeSaveStageResult[5];
                         }
-                        beforeRatio = Convert.ToSingle(beforeSaveStageResult[6]);
+                        beforeRatio = Convert.ToSingle(beforeSaveStageResult[6], CultureInfo.InvariantCulture);
                         break;
                 }
 
 
-                float ratio = Convert.ToSingle(stringDestroyRatio);
+                float ratio = Convert.ToSingle(stringDestroyRatio, CultureInfo.InvariantCulture);
                 float ratioFinal = Mathf.Max(beforeRatio, ratio);
-                resultSaveScore = DateTime.Now.ToShortDateString() + "&" + score.ToString() + "&" + starA.ToString() + "&" + starB.ToString() + "&" + starC.ToString() + "&" + getStar + "&" + ratioFinal.ToString("n1");
+                resultSaveScore = DateTime.Now.ToShortDateString() + "&" + score.ToString() + "&" + starA.ToString() + "&" + starB.ToString() + "&" + starC.ToString() + "&" + getStar + "&" + ratioFinal.ToString("n1", CultureInfo.InvariantCulture);
                 SecurityPlayerPrefs.SetString("starSum", ProjectData.starSum.ToString(), vs);
 
                 if(ProjectData.currentStatus == 1 && ProjectData.selectConstellation == 1)
@@ -780,10 +781,10 @@ public class GameManager : MonoBehaviour
             {
                 string[] beforeSaveStageResult;
                 beforeSaveStageResult = PlayerPrefs.GetString(keyStageNo).Split('&');
-                float beforeRatio = Convert.ToSingle(beforeSaveStageResult[6]);
-                float ratio = Convert.ToSingle(stringDestroyRatio);
+                float beforeRatio = Convert.ToSingle(beforeSaveStageResult[6], CultureInfo.InvariantCulture);
+                float ratio = Convert.ToSingle(stringDestroyRatio, CultureInfo.InvariantCulture);
                 float ratioFinal = Mathf.Max(beforeRatio, ratio);
-                resultSaveScore = beforeSaveStageResult[0] + "&" + beforeSaveStageResult[1] + "&" + beforeSaveStageResult[2] + "&" + beforeSaveStageResult[3] + "&" + beforeSaveStageResult[4] + "&" + beforeSaveStageResult[5] + "&" + ratioFinal.ToString("n1");
+                resultSaveScore = beforeSaveStageResult[0] + "&" + beforeSaveStageResult[1] + "&" + beforeSaveStageResult[2] + "&" + beforeSaveStageResult[3] + "&" + beforeSaveStageResult[4] + "&" + beforeSaveStageResult[5] + "&" + ratioFinal.ToString("n1", CultureInfo.InvariantCulture);
             }
             PlayerPrefs.SetString(keyStageNo, resultSaveScore);
             SaveAsset("gem", ProjectData.countGetGem);

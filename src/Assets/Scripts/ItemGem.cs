@@ -24,7 +24,7 @@ public class ItemGem : MonoBehaviour {
 		}
 		rotateValue = new Vector3(Random.Range(-100f,100f),Random.Range(-100f,100f),Random.Range(-100f,100f));
 		startSpeed += Random.Range(-speed*0.4f,speed*0.4f);
-		speed = startSpeed;
+		if (exp) speed = startSpeed;
 		mesh = thisTransform.Find("mesh").gameObject;
 		Destroy(gameObject, destoryTime);
 	}

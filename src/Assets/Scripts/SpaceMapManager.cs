@@ -98,7 +98,7 @@ public class SpaceMapManager : MonoBehaviour
 		uiCurrentStage.transform.localPosition = uiPos2;
 		
 		//android back button
-		if (Input.GetKey(KeyCode.Escape))
+		if (Input.GetKey(KeyCode.Escape) && !outro)
 		{
 			GotoCurrentConstellation();
 		}

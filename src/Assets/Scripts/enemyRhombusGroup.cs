@@ -31,7 +31,7 @@ public class EnemyRhombusGroup : MonoBehaviour {
 		GameManager.instanceGameManager.SendMessage("AddEnemySum",enemy.Length-1,SendMessageOptions.DontRequireReceiver);
 		direction = new Vector3(0,0,1);
 		for(int i=0; i<enemy.Length; i++){
-			enemy[i].GetComponent<EnemyBase>().hp = hp;
+			if(hp > 0) enemy[i].GetComponent<EnemyBase>().hp = hp;
 			if(target){
 				enemy[i].SendMessage("SetPlayer",target,SendMessageOptions.DontRequireReceiver);
 			}

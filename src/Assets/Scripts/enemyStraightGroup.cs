@@ -60,7 +60,7 @@ public class EnemyStraightGroup : MonoBehaviour {
 				_enemy[i].transform.parent = thisTransform;
 				_enemy[i].transform.localPosition = _pos;
 				_enemy[i].transform.parent = null;
-				_enemy[i].GetComponent<EnemyBase>().hp = hp;
+				if(hp > 0) _enemy[i].GetComponent<EnemyBase>().hp = hp;
 			}
 		}
 		Destroy(gameObject);

@@ -35,6 +35,7 @@ public class BossWeakPoint : MonoBehaviour
 		if(destoryOnce){
 			hp -= bombDamage;
 			if(hp <= 0){
+				destoryOnce = false;
 				DestoryGameObject(hp+bombDamage);
 			}else{
 				bossMain.SendMessage("ApplyDamage",bombDamage,SendMessageOptions.DontRequireReceiver);

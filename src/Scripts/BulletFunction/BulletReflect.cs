@@ -14,6 +14,6 @@ public class BulletReflect : MonoBehaviour
 		
 		Vector3 _dir = Vector3.Reflect(_this.forward,_normal);
 		
-		_this.GetComponent<BulletObjectFull>().direction = _dir;
+		_this.GetComponent<BulletObjectFull>().direction = Quaternion.Inverse(_this.rotation) * _dir;
 	}
 }

@@ -6,6 +6,6 @@ public class DestoryCollObject : MonoBehaviour
 	
 	void OnTriggerEnter (Collider Coll)
 	{
-		Destroy(Coll.gameObject);
+		if(Coll.CompareTag(tagName)) Destroy(Coll.gameObject);
 	}
 }
