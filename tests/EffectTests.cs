@@ -61,8 +61,8 @@ public class EffectTests
 	{
 		Game.Start();
 		Play.FirstGame(); Play.Do("wait 1");
-		Assert.Equal(150, GameObject.Find("BottomBar").GetComponent<UISprite>().height);
-		Assert.Equal(1050, GameObject.Find("TopBar").transform.localPosition.y, 3);
+		Assert.Equal(64, GameObject.Find("BottomBar").GetComponent<UISprite>().height);
+		Assert.Equal(1136, GameObject.Find("TopBar").transform.localPosition.y, 3);
 		Play.Do("wait 60");
 		Assert.Contains(Host.Objects(), g => g.name == "effectGameClear(Clone)" && g.GetComponent<Renderer>().material.GetColor("_TintColor").a == 0.5f);
 	}

@@ -170,6 +170,10 @@ namespace UnityEngine
 		{
 			invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
 		}
+		internal static bool IsInvoking (MonoBehaviour target, string method)
+		{
+			return invokes.Exists(i => ReferenceEquals(i.target, target) && i.method == method);
+		}
 
 		internal static void StepCoroutine (Coroutine c)
 		{

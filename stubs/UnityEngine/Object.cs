@@ -201,6 +201,7 @@ namespace UnityEngine
 		public void InvokeRepeating (string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke () { Host.CancelInvoke(this, null); }
 		public void CancelInvoke (string methodName) { Host.CancelInvoke(this, methodName); }
+		public bool IsInvoking (string methodName) { return Host.IsInvoking(this, methodName); }
 
 		public Coroutine StartCoroutine (string methodName)
 		{

@@ -98,7 +98,7 @@ public class ToolStageCreator : MonoBehaviour {
 		for(int i =0; i < 600; i++) //ensure while not infinity loop
 		{
 			countLine ++;
-			ratioRandom = UnityEngine.Random.Range(0, ratioSum+1);
+			ratioRandom = UnityEngine.Random.Range(0, ratioSum);
 			int typeNo = CaculateType();
 			
 			

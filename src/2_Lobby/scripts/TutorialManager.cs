@@ -116,7 +116,7 @@ public class TutorialManager : MonoBehaviour {
 	#endregion
 	#region ★ update
 	void Update () {
-		if(Input.GetKey(KeyCode.Escape)){
+		if(Input.GetKey(KeyCode.Escape) && !IsInvoking("GoLobby")){
 			GotoLobby();
 		}
 		if(Input.touchCount == 1)

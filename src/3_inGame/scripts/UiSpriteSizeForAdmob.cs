@@ -34,15 +34,15 @@ public class UiSpriteSizeForAdmob : MonoBehaviour {
         // If the screen is less than 400 physical pixels tall, the banner height is 32 physical pixels.
         // Otherwise, if the screen is less than 720 physical pixels tall, the height is 50 physical pixels.
         // If the screen is larger than 720 physical pixels, the height is 90 physical pixels.
-        if (Screen.height <= 400 * Mathf.RoundToInt(Screen.dpi / 160f)) // phone
+        if (Screen.height <= 400 * Screen.dpi / 160f) // phone
         {
-            return 32 * Mathf.RoundToInt(Screen.dpi / 160f);
+            return (int)(32 * Screen.dpi / 160f);
         }
-        else if (Screen.height <= 720 * Mathf.RoundToInt(Screen.dpi / 160f)) // tablet
+        else if (Screen.height <= 720 * Screen.dpi / 160f) // tablet
         {
-            return 50 * Mathf.RoundToInt(Screen.dpi / 160f);
+            return (int)(50 * Screen.dpi / 160f);
 			
         }
-        return 90 * Mathf.RoundToInt(Screen.dpi / 160f);
+        return (int)(90 * Screen.dpi / 160f);
     }
 }

@@ -56,5 +56,9 @@ public class BossFireBullet : MonoBehaviour
 	{
 		intervalRest *= n;
 		intervalAttack *= n;
+		if(IsInvoking("Fire")){
+			CancelInvoke("Fire");
+			InvokeRepeating("Fire", intervalAttack, intervalAttack);
+		}
 	}
 }

@@ -112,6 +112,7 @@ public class FighterMain : MonoBehaviour {
 	void FinishHit ()
 	{
 		hit = false;
+		damageGlow.SetActive(false);
 	}
 	
 	void OnTriggerEnter (Collider Coll) {
