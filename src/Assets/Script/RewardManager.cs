@@ -133,7 +133,7 @@ public class RewardManager : MonoBehaviour
         }
         CreateAccumulateReward("ra1", wingmanCollector, System.Convert.ToUInt32(_totalWingman));
 
-        uint _rate = ProjectData.countPlayGame / (uint)3;
+        uint _rate = ProjectData.countPlayGame / 3;
         if(_rate == 0)
             gpgManager.SendMessage("UnlockAchievement", _totalWingman, SendMessageOptions.DontRequireReceiver);
 

@@ -11,9 +11,8 @@ public class EnemyClearForInfinityGame : MonoBehaviour {
 	
 	void OnTriggerEnter (Collider Coll) {
 		if(Coll.CompareTag("Enemy")){
-			GameObject tempObj = Instantiate(effectDestroy, Coll.transform.position, Quaternion.identity) as GameObject;
-			int num = Random.Range(0, amountExplosion);
-			SoundManager.instanceSoundManager.PlayExplosionSound(num);
+			Instantiate(effectDestroy, Coll.transform.position, Quaternion.identity);
+			SoundManager.instanceSoundManager.PlayExplosionSound(Random.Range(0, amountExplosion));
 			Destroy(Coll.gameObject);
 		}
 	}

@@ -27,7 +27,7 @@ public class Item : MonoBehaviour {
 			Coll.gameObject.SendMessage("GetItem", itemType, SendMessageOptions.DontRequireReceiver);
 			if(effect)
 			{
-				GameObject effectObj = (GameObject)Instantiate(effect, Coll.transform.position, Quaternion.identity);
+				Instantiate(effect, Coll.transform.position, Quaternion.identity);
 			}else
 			{
 				effect = thisTransform.Find("Ring").gameObject;

@@ -53,7 +53,7 @@ public class ItemCreatorBonus : MonoBehaviour {
 			if(rand < 8) {
 				amountGem--;
 				Vector3 randPos = new Vector3(createPos.position.x + Random.Range(-1,1.0f), createPos.position.y, createPos.position.z);
-				GameObject gemObj = (GameObject)Instantiate(itemBonusGem, randPos, Quaternion.identity);
+				Instantiate(itemBonusGem, randPos, Quaternion.identity);
 			}
 			float tick = Random.Range(createTick, createTick*0.5f);
 			Invoke("CreateGem", tick);

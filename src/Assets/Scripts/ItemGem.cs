@@ -51,7 +51,7 @@ public class ItemGem : MonoBehaviour {
 		{
 			get = true;
 			Coll.gameObject.SendMessage("GetItem",itemType);
-			GameObject effectObj = (GameObject)Instantiate(effect, Coll.transform.position, Quaternion.identity);
+			Instantiate(effect, Coll.transform.position, Quaternion.identity);
 			Destroy(gameObject);
 		}
 	}

@@ -50,8 +50,8 @@ public class BossFinal : MonoBehaviour
 	{
 		float changeX = Random.Range(-40f,40f);
 		float changeZ = Random.Range(-40f,-20f);
-		Object _explosion = Instantiate(explosion,thisTransform.position + new Vector3(changeX,0,changeZ),Quaternion.identity);
-		Object _enemyBomb = Instantiate(enemyBomb, new Vector3(0,0,40),Quaternion.identity);
+		Instantiate(explosion,thisTransform.position + new Vector3(changeX,0,changeZ),Quaternion.identity);
+		Instantiate(enemyBomb, new Vector3(0,0,40),Quaternion.identity);
 		float _r = Random.Range(0.2f,1.2f);
 		Invoke("DestoryBossFinal",_r);
 	}

@@ -23,7 +23,7 @@ public class BossFireBullet : MonoBehaviour
 	{
 		int _r = Random.Range(0,bulletPos.Length);
 		if(bulletPos[_r]){
-			Object _bullet1 = Instantiate (bullet, bulletPos[_r].position, bulletPos[_r].rotation);
+			Instantiate (bullet, bulletPos[_r].position, bulletPos[_r].rotation);
 		}
 		Invoke("RandomFire",Random.Range(intervalAttack*.2f,intervalAttack));
 	}
@@ -33,7 +33,7 @@ public class BossFireBullet : MonoBehaviour
 		if(fire){
 			for (int i = 0; i < bulletPos.Length; i++){
 				if(bulletPos[i]){
-					Object _bullet1 = Instantiate (bullet, bulletPos[i].position, bulletPos[i].rotation);
+					Instantiate (bullet, bulletPos[i].position, bulletPos[i].rotation);
 				}
 			}
 		}

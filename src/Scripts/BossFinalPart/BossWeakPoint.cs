@@ -24,7 +24,7 @@ public class BossWeakPoint : MonoBehaviour
 				DestoryGameObject(hp+n);
 			}else{
 				bossMain.SendMessage("ApplyDamage",n,SendMessageOptions.DontRequireReceiver);
-				Object _effect = Instantiate(effectHit,thisTransform.position,Quaternion.identity);
+				Instantiate(effectHit,thisTransform.position,Quaternion.identity);
 				SoundManager.instanceSoundManager.PlayHitSound(soundHit);
 			}
 		}
@@ -47,7 +47,7 @@ public class BossWeakPoint : MonoBehaviour
 	{
 		bossMain.SendMessage("ApplyDamage", _lastDamage, SendMessageOptions.DontRequireReceiver);
 		bossMain.SendMessage("ZeroHP",SendMessageOptions.DontRequireReceiver);
-		Object explosionT = Instantiate (explosion, thisTransform.position,Quaternion.identity);
+		Instantiate (explosion, thisTransform.position,Quaternion.identity);
 		SoundManager.instanceSoundManager.PlayExplosionSound(soundDestroy);
 		
 		Destroy(gameObject);

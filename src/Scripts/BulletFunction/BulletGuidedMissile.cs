@@ -50,7 +50,7 @@ public class BulletGuidedMissile : MonoBehaviour
 		}else{
 			Coll.gameObject.SendMessage("ApplyDamage",power,SendMessageOptions.DontRequireReceiver);
 		}
-		Object _explosion = Instantiate (explosion,thisTransform.position,Quaternion.identity);
+		Instantiate (explosion,thisTransform.position,Quaternion.identity);
 		Destroy(gameObject);
 	}
 }

@@ -233,10 +233,10 @@ public class Boss : MonoBehaviour {
 				GameManager.instanceGameManager.GetComponent<GameManager>().GetPoint(getPoint);
         		GameManager.instanceGameManager.GetComponent<GameManager>().CountDestoryEnemy(1);
 
-	            GameObject objEnemyBomb = Instantiate(enemyBomb, new Vector3(0,0,40), Quaternion.identity) as GameObject;
-	            GameObject objExplosion = Instantiate(explosion, thisTransform.position, Quaternion.identity) as GameObject;
-				GameObject objGlowPlane = Instantiate(glowPlane, thisTransform.position, Quaternion.identity) as GameObject;
-				GameObject objPointMark = Instantiate(pointMark, thisTransform.position, Quaternion.identity) as GameObject;
+	            Instantiate(enemyBomb, new Vector3(0,0,40), Quaternion.identity);
+	            Instantiate(explosion, thisTransform.position, Quaternion.identity);
+				Instantiate(glowPlane, thisTransform.position, Quaternion.identity);
+				Instantiate(pointMark, thisTransform.position, Quaternion.identity);
 				
 				for(int i=0; i < weakPoint.Length; i++)
 				{

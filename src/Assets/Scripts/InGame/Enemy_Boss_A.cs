@@ -50,7 +50,7 @@ public class BossA : MonoBehaviour {
 	#region ★ check boss hp
 	void CheckHp(){
 		int nowHp = gameObject.GetComponent<EnemyBase>().hp;
-		ratioColorChange = (float)nowHp/(float)startHp;
+		ratioColorChange = (float)nowHp/startHp;
 	}
 	#endregion
 	#region ★ DamageStart
@@ -60,7 +60,7 @@ public class BossA : MonoBehaviour {
 	void Attack(){
 		for(int i=0; i < bulletPos.Length; i++)
 		{
-			GameObject newBullet = Instantiate(bullet, bulletPos[i].position, bulletPos[i].rotation) as GameObject;
+			Instantiate(bullet, bulletPos[i].position, bulletPos[i].rotation);
 		}
 		Invoke("Attack", Random.Range(0.1f, 1.2f));
 	}

@@ -19,8 +19,7 @@ public class UiSpriteSizeForAdmob : MonoBehaviour {
 			if(changeSize)
 			{
 				spriteComponent = gameObject.GetComponent<UISprite>();
-				float tempRatio = 1;
-				spriteComponent.height -= (int)(CalculateBannerHeight()*tempRatio);
+				spriteComponent.height -= CalculateBannerHeight();
 			}
 			else
 			{

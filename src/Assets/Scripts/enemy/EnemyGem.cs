@@ -43,7 +43,7 @@ public class EnemyGem : MonoBehaviour {
 	
 	void DestoryObject(){
 		for(int i=0; i<amountGem; i++){
-			GameObject _gem = Instantiate( gem, thisTransform.position, Quaternion.identity ) as GameObject;
+			Instantiate( gem, thisTransform.position, Quaternion.identity );
 		}
 	}
 }

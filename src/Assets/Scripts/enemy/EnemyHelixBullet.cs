@@ -38,7 +38,7 @@ public class EnemyHelixBullet : MonoBehaviour {
 		if(!invincible){
 			hp -= n;
 			if( hp <= 0 ){
-				GameObject _explosion = Instantiate( explosion, gameObject.transform.position, gameObject.transform.rotation ) as GameObject;
+				Instantiate( explosion, gameObject.transform.position, gameObject.transform.rotation );
 				SoundManager.instanceSoundManager.PlayExplosionSound(soundDestroy);
 				Destroy( gameObject );
 			}
@@ -52,7 +52,7 @@ public class EnemyHelixBullet : MonoBehaviour {
 	void OnTriggerEnter( Collider Coll ){
 		if( Coll.CompareTag("Player") ) {
 			Coll.gameObject.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver );
-			GameObject _explosion = Instantiate( explosion, gameObject.transform.position, gameObject.transform.rotation ) as GameObject;
+			Instantiate( explosion, gameObject.transform.position, gameObject.transform.rotation );
 			
 			if(!invincible)
 				Destroy( gameObject );

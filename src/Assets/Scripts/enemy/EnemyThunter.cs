@@ -98,7 +98,7 @@ public class EnemyThunter : MonoBehaviour {
 	{
 		if (Coll.CompareTag("Player") == true){
 			Coll.gameObject.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);	//ダメージ
-			GameObject tempObj = Instantiate(explosion, gameObject.transform.position, gameObject.transform.rotation) as GameObject; //爆発エフェクト
+			Instantiate(explosion, gameObject.transform.position, gameObject.transform.rotation); //爆発エフェクト
 		}
 	}
 }

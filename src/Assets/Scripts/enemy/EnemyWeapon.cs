@@ -19,7 +19,7 @@ public class EnemyWeapon : MonoBehaviour {
 			_damageAgain = 0;
 			if (Coll.CompareTag("Player") == true){
 				Coll.gameObject.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
-				GameObject obj = Instantiate(explosion, Coll.transform.position, Quaternion.identity) as GameObject;
+				Instantiate(explosion, Coll.transform.position, Quaternion.identity);
 				if(destorySelf == true){
 					Destroy(gameObject);
 				}

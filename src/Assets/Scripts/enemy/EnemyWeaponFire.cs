@@ -24,7 +24,7 @@ public class EnemyWeaponFire : MonoBehaviour {
 	void Fire ()
 	{
 		for(int i = 0 ; i < firePos.Length ; i++){
-			GameObject obj = Instantiate(bullet, firePos[i].transform.position, firePos[i].transform.rotation) as GameObject;
+			Instantiate(bullet, firePos[i].transform.position, firePos[i].transform.rotation);
 		}
 		float fireRandomInterval = Random.Range(0.5f, fireInterval);
 		Invoke("Fire", fireRandomInterval);
@@ -34,7 +34,7 @@ public class EnemyWeaponFire : MonoBehaviour {
 	{
 		if(gameObject){
 			for(int i = 0 ; i < firePos.Length ; i++){
-				GameObject obj = Instantiate(bullet, firePos[i].transform.position, firePos[i].transform.rotation) as GameObject;
+				Instantiate(bullet, firePos[i].transform.position, firePos[i].transform.rotation);
 			}
 		}else{
 			StopFire();
