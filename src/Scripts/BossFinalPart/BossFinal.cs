@@ -28,8 +28,8 @@ public class BossFinal : MonoBehaviour
 			Invoke("RotatePivot",3f);
 		}else{
 			
-			GameManager.instanceGameManager.GetComponent<GameManager>().GetPoint(getPoint);
-			GameManager.instanceGameManager.GetComponent<GameManager>().CountDestoryEnemy(1);   //보스 파괴시 적 잡은수증가
+			GameManager.instanceGameManager.GetPoint(getPoint);
+			GameManager.instanceGameManager.CountDestoryEnemy(1);   //보스 파괴시 적 잡은수증가
 			ProjectData.destoriedBoss++;
 			DestoryBossFinal();
 			Invoke("BossFallbackStart",2f);

@@ -230,8 +230,8 @@ public class Boss : MonoBehaviour {
 			if(messageReciver){messageReciver.SendMessage("ZeroHP", SendMessageOptions.DontRequireReceiver);}
 			else{
 				ProjectData.destoriedBoss += 1;
-				GameManager.instanceGameManager.GetComponent<GameManager>().GetPoint(getPoint);
-        		GameManager.instanceGameManager.GetComponent<GameManager>().CountDestoryEnemy(1);
+				GameManager.instanceGameManager.GetPoint(getPoint);
+        		GameManager.instanceGameManager.CountDestoryEnemy(1);
 
 	            Instantiate(enemyBomb, new Vector3(0,0,40), Quaternion.identity);
 	            Instantiate(explosion, thisTransform.position, Quaternion.identity);

@@ -58,7 +58,7 @@ public class EnemyCloneRing : MonoBehaviour {
 				GameManager.instanceGameManager.SendMessage("AddEnemySum", amountClone, SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		if(GameManager.instanceGameManager) GameManager.instanceGameManager.GetComponent<GameManager>().CountDestoryEnemy(1);
+		if(GameManager.instanceGameManager) GameManager.instanceGameManager.CountDestoryEnemy(1);
 		Destroy( gameObject );
 	}
 

@@ -43,8 +43,7 @@ public class EnemyHelix : MonoBehaviour {
 	}
 
 	void Fire(){
-		GameObject _bullet;
-		_bullet = Instantiate(bullet, thisTransform.position, thisTransform.rotation) as GameObject;
+		Instantiate(bullet, thisTransform.position, thisTransform.rotation);
 	}
 	
 	void CollStart(){
