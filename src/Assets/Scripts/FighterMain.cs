@@ -31,7 +31,7 @@ public class FighterMain : MonoBehaviour {
 		thisTransform.GetComponent<SphereCollider>().enabled = false;
 		Invoke("ColliderOn", 1.0f);
 		damageGlow.SetActive(false);
-		if(ProjectData.optionSound == 1){
+		if(ProjectData.optionSound == (int)OPTION_ONOFF.ON){
 			soundOn = true;
 		}else{
 			soundOn = false;

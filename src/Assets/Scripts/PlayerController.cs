@@ -270,7 +270,7 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	void PlaySound (AudioSource sound) {
-		if(ProjectData.optionSound == 1){
+		if(ProjectData.optionSound == (int)OPTION_ONOFF.ON){
 			sound.Play();
 		}
 	}

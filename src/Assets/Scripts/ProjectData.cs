@@ -149,10 +149,10 @@ public static class ProjectData{
 	public static bool rewardAdGameStart = false;
 
 	//option
-	public static int optionSound = 1;
-	public static int optionAmbientMusic = 1;
-	public static int optionBloomLight = 1;
-	public static int optionVibration = 1;
+	public static int optionSound = (int)OPTION_ONOFF.ON;
+	public static int optionAmbientMusic = (int)OPTION_ONOFF.ON;
+	public static int optionBloomLight = (int)OPTION_ONOFF.ON;
+	public static int optionVibration = (int)OPTION_ONOFF.ON;
 	public static string optionLanguage = "English";
 
 	//purchase item

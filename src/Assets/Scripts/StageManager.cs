@@ -94,10 +94,10 @@ public class StageManager : MonoBehaviour {
 		}
 		ProjectData.statusCashMob = ProjectData.intervalCashMob;
 
-		ProjectData.optionSound = PlayerPrefs.GetInt("optionSound", 1);
-		ProjectData.optionAmbientMusic = PlayerPrefs.GetInt("optionAmbientMusic", 1);
-		ProjectData.optionBloomLight = PlayerPrefs.GetInt("optionBloomLight", 1);
-		ProjectData.optionVibration = PlayerPrefs.GetInt("optionVibration", 1);
+		ProjectData.optionSound = PlayerPrefs.GetInt("optionSound", (int)OPTION_ONOFF.ON);
+		ProjectData.optionAmbientMusic = PlayerPrefs.GetInt("optionAmbientMusic", (int)OPTION_ONOFF.ON);
+		ProjectData.optionBloomLight = PlayerPrefs.GetInt("optionBloomLight", (int)OPTION_ONOFF.ON);
+		ProjectData.optionVibration = PlayerPrefs.GetInt("optionVibration", (int)OPTION_ONOFF.ON);
 		ProjectData.optionLanguage = PlayerPrefs.GetString("systemLanguage", "English");
 		ProjectData.systemLanguageNo = Mathf.Max(0, Array.IndexOf(language, ProjectData.optionLanguage));
 	}

@@ -10,7 +10,7 @@ public class WeaponBomb : MonoBehaviour
 	{
 		AudioSource bombAudio = SoundManager.instanceSoundManager.weaponBomb;
 		bombAudio.clip = fullPower ? SoundManager.instanceSoundManager.weaponBombFullPowerClip : SoundManager.instanceSoundManager.weaponBombSmallClip;
-		if(ProjectData.optionSound == 1){
+		if(ProjectData.optionSound == (int)OPTION_ONOFF.ON){
 			bombAudio.Play();
 		}
 		Destroy(gameObject, destroyTime);

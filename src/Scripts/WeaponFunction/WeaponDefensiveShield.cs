@@ -12,9 +12,9 @@ public class WeaponDefensiveShield : MonoBehaviour
 		}
 		hp--;
 		if(hp > 0){
-			if(ProjectData.optionSound == 1) SoundManager.instanceSoundManager.hitShield.Play();
+			if(ProjectData.optionSound == (int)OPTION_ONOFF.ON) SoundManager.instanceSoundManager.hitShield.Play();
 		}else{
-			if(ProjectData.optionSound == 1) SoundManager.instanceSoundManager.destoryShield.Play();
+			if(ProjectData.optionSound == (int)OPTION_ONOFF.ON) SoundManager.instanceSoundManager.destoryShield.Play();
 			Destroy(gameObject);
 		}
 	}

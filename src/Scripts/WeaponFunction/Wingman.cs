@@ -47,7 +47,7 @@ public class Wingman : MonoBehaviour
 		for(int i = 0 ; i < bullet.Length ; i++){
 			if(bullet[i]) bullet[i].GetComponent<BulletObjectFull>().DestroyBullet();
 		}
-		if(ProjectData.optionSound == 1){
+		if(ProjectData.optionSound == (int)OPTION_ONOFF.ON){
 			SoundManager.instanceSoundManager.destroywingman.Play();
 		}
 		Destroy(gameObject);

@@ -176,7 +176,7 @@ public class SetupOptions : MonoBehaviour
 	
 	void CheckOption()
 	{
-		if(ProjectData.optionSound == 0)
+		if(ProjectData.optionSound == (int)OPTION_ONOFF.OFF)
 		{
 			buttonSoundOn.SetActive(true);
 		}
@@ -184,7 +184,7 @@ public class SetupOptions : MonoBehaviour
 		{
 			buttonSoundOn.SetActive(false);
 		}
-		if(ProjectData.optionAmbientMusic == 0)
+		if(ProjectData.optionAmbientMusic == (int)OPTION_ONOFF.OFF)
 		{
 			buttonMusicOn.SetActive(true);
 		}
@@ -192,7 +192,7 @@ public class SetupOptions : MonoBehaviour
 		{
 			buttonMusicOn.SetActive(false);
 		}
-		if(ProjectData.optionBloomLight == 0)
+		if(ProjectData.optionBloomLight == (int)OPTION_ONOFF.OFF)
 		{
 			buttonBloomOn.SetActive(true);
 		}
@@ -200,7 +200,7 @@ public class SetupOptions : MonoBehaviour
 		{
 			buttonBloomOn.SetActive(false);
 		}
-		if(ProjectData.optionVibration == 0)
+		if(ProjectData.optionVibration == (int)OPTION_ONOFF.OFF)
 		{
 			buttonViblationOn.SetActive(true);
 		}
@@ -215,21 +215,21 @@ public class SetupOptions : MonoBehaviour
 	}
 	public void SoundOff()
 	{
-		ProjectData.optionSound = 0;
+		ProjectData.optionSound = (int)OPTION_ONOFF.OFF;
 		SoundManager.instanceSoundManager.SendMessage("SoundPlayOptionCheck",ProjectData.optionSound);
 		SoundManager.instanceSoundManager.SendMessage("UiSoundButton","normal");
 		CheckOption();
 	}
 	public void SoundOn()
 	{
-		ProjectData.optionSound = 1;
+		ProjectData.optionSound = (int)OPTION_ONOFF.ON;
 		SoundManager.instanceSoundManager.SendMessage("SoundPlayOptionCheck",ProjectData.optionSound);
 		SoundManager.instanceSoundManager.SendMessage("UiSoundButton","normal");
 		CheckOption();
 	}
 	public void MusicOff()
 	{
-		ProjectData.optionAmbientMusic = 0;
+		ProjectData.optionAmbientMusic = (int)OPTION_ONOFF.OFF;
 		CheckOption();
 		SoundManager.instanceSoundManager.ambientMusic.clip = SoundManager.instanceSoundManager.lobbyAmbientMusicClip;
 		SoundManager.instanceSoundManager.SendMessage("UiSoundButton","normal");
@@ -237,7 +237,7 @@ public class SetupOptions : MonoBehaviour
 	}
 	public void MusicOn()
 	{
-		ProjectData.optionAmbientMusic = 1;
+		ProjectData.optionAmbientMusic = (int)OPTION_ONOFF.ON;
 		CheckOption();
 		SoundManager.instanceSoundManager.ambientMusic.clip = SoundManager.instanceSoundManager.lobbyAmbientMusicClip;
 		SoundManager.instanceSoundManager.SendMessage("UiSoundButton","normal");
@@ -245,25 +245,25 @@ public class SetupOptions : MonoBehaviour
 	}
 	public void BloomOff()
 	{
-		ProjectData.optionBloomLight =  0;
+		ProjectData.optionBloomLight =  (int)OPTION_ONOFF.OFF;
 		SoundManager.instanceSoundManager.SendMessage("UiSoundButton","normal");
 		CheckOption();		
 	}
 	public void BloomOn()
 	{
-		ProjectData.optionBloomLight =  1;
+		ProjectData.optionBloomLight =  (int)OPTION_ONOFF.ON;
 		SoundManager.instanceSoundManager.SendMessage("UiSoundButton","normal");
 		CheckOption();		
 	}
 	public void ViblationOff()
 	{
-		ProjectData.optionVibration =  0;
+		ProjectData.optionVibration =  (int)OPTION_ONOFF.OFF;
 		SoundManager.instanceSoundManager.SendMessage("UiSoundButton","normal");
 		CheckOption();		
 	}
 	public void ViblationOn()
 	{
-		ProjectData.optionVibration =  1;
+		ProjectData.optionVibration =  (int)OPTION_ONOFF.ON;
 		SoundManager.instanceSoundManager.SendMessage("UiSoundButton","normal");
 		CheckOption();		
 	}
