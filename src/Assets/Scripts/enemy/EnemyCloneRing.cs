@@ -57,8 +57,8 @@ public class EnemyCloneRing : MonoBehaviour {
 				// 적 총 수 늘리기
 				GameManager.instanceGameManager.SendMessage("AddEnemySum", amountClone, SendMessageOptions.DontRequireReceiver);
 			}
+			GameManager.instanceGameManager.CountDestoryEnemy(1);
 		}
-		if(GameManager.instanceGameManager) GameManager.instanceGameManager.CountDestoryEnemy(1);
 		Destroy( gameObject );
 	}
 
